@@ -1,6 +1,7 @@
 using Microsoft.Data.Sqlite;
 using CyraTra.Common.DB.Backup;
 using CyraTra.Common.Sqlite;
+using File = CyraTra.Common.DB.Backup.File;
 
 namespace CyraTra.Common.DB.Service
 {
