@@ -188,6 +188,7 @@ public class BackupInfo : TableRowData
     /// </summary>
     public static class Field
     {
+        public const string id = Id;
         public const string Id = "id";
         public const string OwnerSid = "owner_sid";
         public const string Password = "password";
@@ -317,6 +318,8 @@ public class Directory : TableRowData
     /// </summary>
     public static class Field
     {
+        public const string id = Id, backup_type = BackupType;
+        public enum BackupTypeValue : long { must = BackupTypeEnum.Must, optional = BackupTypeEnum.Optional }
         public const string Id = "id";
         public const string DirectoryType = "directory_type";
         public const string RealPath = "real_path";
@@ -404,6 +407,7 @@ public class File : TableRowData
     /// </summary>
     public static class Field
     {
+        public const string id = Id, directory_id = DirectoryId, original_path = OriginalPath, size = Size;
         public const string Id = "id";
         public const string DirectoryId = "directory_id";
         public const string RealPath = "real_path";
@@ -569,6 +573,8 @@ public class BackupTarget : TableRowData
     /// </summary>
     public static class Field
     {
+        public const string id = Id, directory_id = DirectoryId, status = Status, size = Size;
+        public enum StatusValue : long { needBackup = StatusEnum.Incomplete, waitUpdate = StatusEnum.Complete }
         public const string Id = "id";
         public const string DirectoryId = "directory_id";
         public const string OriginalAbsolutePath = "original_absolute_path";
@@ -795,6 +801,7 @@ public class VssSnapshot : TableRowData
 
     public static class Field
     {
+        public const string id = Id;
         public const string Id = "id";
         public const string SnapshotId = "snapshot_id";
     }
