@@ -5,8 +5,6 @@ using CyraTra.Common;
 using CyraTra.Common.DB.Service;
 using CyraTra.Common.Sqlite;
 using CyraTra.Common.Util;
-using CyraTra.Common.Util.Json;
-using CyraTra.Restore.Commons;
 using CyraTra.Restore.Managers;
 using CyraTra.Restore.Models.Internal;
 using CyraTra.Restore.Models.Request;

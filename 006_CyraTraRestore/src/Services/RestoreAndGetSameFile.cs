@@ -798,7 +798,7 @@ namespace CyraTra.Restore.Services
                     logger.Debug($"after  loggerHis.SaveLogsToDB(serviceConn);");
                     // Telemetry receives one error record for each counted error. A count of zero
                     // records nothing.
-                    RecordGa4ErrorDeferred(Ga4ErrorCountKind.Restore, errorCount);
+                    RecordGa4ErrorDeferred(Ga4ErrorCountKind.RestoreFailed, errorCount);
                 }
             }
 

@@ -1,13 +1,7 @@
 using Microsoft.Data.Sqlite;
-using SBCommon.FileSys;
-using SBCommon.PushNotification;
 using CyraTra.Common.DB.Service;
-using CyraTra.Common.DB.System;
-using CyraTra.Common.DB.User;
-using CyraTra.Common.Settings;
 using CyraTra.Common.Sqlite;
 using CyraTra.Common.Util;
-using CyraTra.Common.Version;
 using CyraTra.Restore.Constants;
 using CyraTra.Restore.Managers;
 using CyraTra.Restore.Models.Request;
@@ -18,6 +12,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Directory = System.IO.Directory;
 using System.Threading;
 using System.Threading.Tasks;
 

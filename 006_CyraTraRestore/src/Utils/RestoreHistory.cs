@@ -30,6 +30,16 @@ namespace CyraTra.Restore.Utils
         private List<RestoreHistoryItem> _LogBuffer = new List<RestoreHistoryItem>();
 
         /// <summary>
+        /// 履歴の種別 (RestoreHistoryItem.HistoryTypeEnum)
+        /// </summary>
+        public static class LogLevel
+        {
+            public const int Info = RestoreHistoryItem.HistoryTypeEnum.Notification;
+            public const int Error = RestoreHistoryItem.HistoryTypeEnum.Error;
+            public const int Warn = RestoreHistoryItem.HistoryTypeEnum.Warning;
+        }
+
+        /// <summary>
         /// コンストラクタ
         /// </summary>
         public RestoreHistory()
@@ -104,7 +114,11 @@ namespace CyraTra.Restore.Utils
                     }
 
                     // ログ保存
-                    using var trans = conn.BeginTransaction();
+                    // A transaction the caller still holds on conn can't be nested: the history
+                    // is then written on a connection of its own to the same database.
+                    using var ownConn = HasPendingTransaction(conn) ? new SqliteConnection(conn.ConnectionString) : null;
+                    ownConn?.Open();
+                    using var trans = (ownConn ?? conn).BeginTransaction();
                     foreach (var logItem in _LogBuffer)
                     {
                         var history = new History
@@ -113,7 +127,7 @@ namespace CyraTra.Restore.Utils
                             Message = logItem.Message,
                             RegistDate = logItem.RegistDate
                         };
-                        using var insertCmd = conn.CreateCommand();
+                        using var insertCmd = (ownConn ?? conn).CreateCommand();
                         history.ConfigureInsertCommand(insertCmd);
                         insertCmd.ExecuteNonQuery();
                     }
@@ -127,6 +141,19 @@ namespace CyraTra.Restore.Utils
             }
 
             return true;
+        }
+
+        private static bool HasPendingTransaction(SqliteConnection conn)
+        {
+            try
+            {
+                conn.BeginTransaction().Dispose();
+                return false;
+            }
+            catch (InvalidOperationException)
+            {
+                return true;
+            }
         }
     }
 }

@@ -11,6 +11,9 @@ public class BackupDatabase : CyraTra.Common.Sqlite.Database
     /// becomes "C:\data\database.db".
     /// </summary>
     public const string DataSourceFileName = "database.db";
+
+    /// <summary> The backup folder under a volume: volume + this is the folder of the backup database. </summary>
+    public const string RelativeBackupDatabasePath = CommonValue.DataFilePath.BackupRootPath;
     private static readonly ILog logger = LogManager.GetLogger(typeof(BackupDatabase));
 
     /// <summary>

@@ -29,6 +29,17 @@ namespace CyraTra.Restore.Models.Responses
         }
 
         /// <summary>
+        /// The names the restore services give the ResultCode values.
+        /// </summary>
+        public static class ResultInfo
+        {
+            public const int Success = ResultCode.Success;
+            public const int Wrong_Password = ResultCode.PasswordIncorrect;
+            public const int NoData = ResultCode.ServiceDBError;
+            public const int Critical = ResultCode.Error;
+        }
+
+        /// <summary>
         /// Values for DiskInfo.DiskType.
         /// </summary>
         public static class StatusEnum
