@@ -235,6 +235,9 @@ namespace CyraTra.Restore.Services
                     }
                     finally
                     {
+                        // Ends a transaction still open on the failure paths, whose write lock
+                        // would keep the history below from being saved.
+                        serviceTransaction.Dispose();
                         var history = new RestoreHistory();
                         await history.SaveLogsAsync(serviceDB, logBuffer);
                         logBuffer.Clear();

@@ -793,7 +793,9 @@ namespace CyraTra.Restore.Services
                 {
                     logger.Debug($"before loggerHis.SaveLogsToDB(serviceConn);");
                     // History is flushed in the outer finally, so early returns before the
-                    // transactions exist are also recorded.
+                    // transactions exist are also recorded. The init transaction still open on an
+                    // early return is ended first, or it would roll the history back.
+                    serviceInitTransaction.Dispose();
                     _RestHistory.SaveLogsToDB(serviceConn);
                     logger.Debug($"after  loggerHis.SaveLogsToDB(serviceConn);");
                     // Telemetry receives one error record for each counted error. A count of zero

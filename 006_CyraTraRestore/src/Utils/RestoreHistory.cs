@@ -114,11 +114,9 @@ namespace CyraTra.Restore.Utils
                     }
 
                     // ログ保存
-                    // A transaction the caller still holds on conn can't be nested: the history
-                    // is then written on a connection of its own to the same database.
-                    using var ownConn = HasPendingTransaction(conn) ? new SqliteConnection(conn.ConnectionString) : null;
-                    ownConn?.Open();
-                    using var trans = (ownConn ?? conn).BeginTransaction();
+                    // A transaction the caller still holds on conn can't be nested: the rows then
+                    // go into it, and the caller's commit keeps them.
+                    using var trans = HasPendingTransaction(conn) ? null : conn.BeginTransaction();
                     foreach (var logItem in _LogBuffer)
                     {
                         var history = new History
@@ -127,11 +125,11 @@ namespace CyraTra.Restore.Utils
                             Message = logItem.Message,
                             RegistDate = logItem.RegistDate
                         };
-                        using var insertCmd = (ownConn ?? conn).CreateCommand();
+                        using var insertCmd = conn.CreateCommand();
                         history.ConfigureInsertCommand(insertCmd);
                         insertCmd.ExecuteNonQuery();
                     }
-                    trans.Commit();
+                    trans?.Commit();
                     _LogBuffer.Clear();
                 }
             }

@@ -1,0 +1,65 @@
+using CyraTra.Common.DB.Backup;
+using CyraTra.Common.DB.Service;
+using CyraTra.Common.Sqlite;
+using Dir = CyraTra.Common.DB.Backup.Directory;
+using File = CyraTra.Common.DB.Backup.File;
+
+namespace CyraTra.Tests.Restore;
+
+/// <summary>
+/// A backup volume in a temporary folder, laid out the way the restore library reads it: the
+/// backup database under volume + BackupDatabase.RelativeBackupDatabasePath.
+/// </summary>
+public sealed class BackupVolume : IDisposable
+{
+    readonly TempFolder tmp = new();
+    public string Volume => Path.Combine(tmp.Path, "vol");
+    public string BackupRoot => Volume + BackupDatabase.RelativeBackupDatabasePath;
+    public BackupDatabase Db { get; }
+    public ServiceDatabase ServiceDb { get; } = new(AppContext.BaseDirectory);
+
+    public BackupVolume(string password = "pw", string question = "q", string answer = "a")
+    {
+        System.IO.Directory.CreateDirectory(BackupRoot);
+        Db = new BackupDatabase(BackupRoot);
+        Insert(new BackupInfo { OwnerSid = "S-1-5-21", Password = password, SecurityQuestion = question, SecurityAnswer = answer, OriginalVolumn = "C:\\", BackupMaxSize = 0, SystemSku = "sku" });
+    }
+
+    public long Insert(TableRowData row)
+    {
+        using var conn = Db.CreateConnection();
+        using var cmd = conn.CreateCommand();
+        row.ConfigureInsertCommand(cmd);
+        cmd.ExecuteNonQuery();
+        cmd.CommandText = row.GetLastInsertIdSql();
+        return (long)cmd.ExecuteScalar()!;
+    }
+
+    public long AddDirectory(long type, string originalPath) =>
+        Insert(new Dir { DirectoryType = type, RealPath = type.ToString(), OriginalPath = originalPath, BackupType = Dir.BackupTypeEnum.Must, DeleteFlag = 0 });
+
+    public long AddFile(long directoryId, string originalPath, long size) =>
+        Insert(new File { DirectoryId = directoryId, RealPath = Path.GetFileName(originalPath), OriginalPath = originalPath, Hash = "", Size = size, LastWriteTimeFT = 1 });
+
+    public List<string> HistoryMessagesSince(long id)
+    {
+        using var conn = ServiceDb.CreateConnection();
+        using var cmd = conn.CreateCommand();
+        cmd.CommandText = "select message from t_history where id > @id order by id";
+        cmd.Parameters.AddWithValue("@id", id);
+        using var reader = cmd.ExecuteReader();
+        var messages = new List<string>();
+        while (reader.Read()) messages.Add(reader.GetString(0));
+        return messages;
+    }
+
+    public long LastHistoryId()
+    {
+        using var conn = ServiceDb.CreateConnection();
+        using var cmd = conn.CreateCommand();
+        cmd.CommandText = "select ifnull(max(id), 0) from t_history";
+        return (long)cmd.ExecuteScalar()!;
+    }
+
+    public void Dispose() => tmp.Dispose();
+}
