@@ -1,7 +1,8 @@
 using Microsoft.Windows.AppNotifications;
 using CyraTra.Common.Network;
 using CyraTra.Common.Network.Message;
-using CyraTra.Common.Network.Message.App2Service;
+using static CyraTra.Common.Network.Message.App2Service;
+using Grpc.Core;
 using CyraTra.Common.Util.DriveHelper;
 using System;
 using System.Collections.Generic;
@@ -88,7 +89,7 @@ namespace CyraTra.TaskTray
             // A null command leaves double-click with no action while the service has not answered
             // yet.
             this.iconInfos[CyraTra.Common.Network.Message.TS001001Response.Types.Status.WaitForStartingService] = new IconInfo(LoadIcon("idle.ico"), null, "LAVIEスマートバックアップ\nサービス起動待機中");
-            this.iconInfos[CyraTra.Common.Network.Message.TS001001Response.Types.Status.ServiceNeedUpdate] = new IconInfo(LoadIcon("backup_error.ico"), OpenCyraTraApp, "LAVIEスマートバックアップ\nサービスのアップデートが必要です。\nシステムトレイのアイコンをダブルクリックして、アプリを起動し、サービスをアップデートしてください。");
+            this.iconInfos[CyraTra.Common.Network.Message.TS001001Response.Types.Status.NeedServiceUpdate] = new IconInfo(LoadIcon("backup_error.ico"), OpenCyraTraApp, "LAVIEスマートバックアップ\nサービスのアップデートが必要です。\nシステムトレイのアイコンをダブルクリックして、アプリを起動し、サービスをアップデートしてください。");
             // A null command leaves double-click with no action because there is no service for
             // the app to talk to.
             this.iconInfos[CyraTra.Common.Network.Message.TS001001Response.Types.Status.NoServiceRunning] = new IconInfo(LoadIcon("backup_error.ico"), null, "LAVIEスマートバックアップ\nサービスが動作していません。\nLAVIEスマートバックアップLibraryが正しくインストールされているか、ご確認ください。");
@@ -160,7 +161,7 @@ namespace CyraTra.TaskTray
             // ServiceNeedUpdate on the icon.
             if (this.CheckAndUpgradeService())
             {
-                this.ApplyStatus(CyraTra.Common.Network.Message.TS001001Response.Types.Status.ServiceNeedUpdate);
+                this.ApplyStatus(CyraTra.Common.Network.Message.TS001001Response.Types.Status.NeedServiceUpdate);
 
                 this.ShowNotification("LAVIEスマートバックアップ", "サービス(LAVIEスマートバックアップLibrary)のアップデートが必要です。\nシステムトレイのアイコンをダブルクリックして、アプリを起動し、サービスをアップデートしてください。");
             }
