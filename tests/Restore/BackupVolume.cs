@@ -25,15 +25,7 @@ public sealed class BackupVolume : IDisposable
         Insert(new BackupInfo { OwnerSid = "S-1-5-21", Password = password, SecurityQuestion = question, SecurityAnswer = answer, OriginalVolumn = "C:\\", BackupMaxSize = 0, SystemSku = "sku" });
     }
 
-    public long Insert(TableRowData row)
-    {
-        using var conn = Db.CreateConnection();
-        using var cmd = conn.CreateCommand();
-        row.ConfigureInsertCommand(cmd);
-        cmd.ExecuteNonQuery();
-        cmd.CommandText = row.GetLastInsertIdSql();
-        return (long)cmd.ExecuteScalar()!;
-    }
+    public long Insert(TableRowData row) => Rows.Insert(Db, row);
 
     public long AddDirectory(long type, string originalPath) =>
         Insert(new Dir { DirectoryType = type, RealPath = type.ToString(), OriginalPath = originalPath, BackupType = Dir.BackupTypeEnum.Must, DeleteFlag = 0 });

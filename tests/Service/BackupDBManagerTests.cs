@@ -27,15 +27,7 @@ public sealed class BackupDBManagerTests : IDisposable
         tmp.Dispose();
     }
 
-    long Insert(TableRowData row)
-    {
-        using var conn = db.CreateConnection();
-        using var cmd = conn.CreateCommand();
-        row.ConfigureInsertCommand(cmd);
-        cmd.ExecuteNonQuery();
-        cmd.CommandText = row.GetLastInsertIdSql();
-        return (long)cmd.ExecuteScalar()!;
-    }
+    long Insert(TableRowData row) => Rows.Insert(db, row);
 
     long AddDirectory(long type, long backupType, long deleteFlag = Dir.DeleteFlagEnum.Normal)
     {

@@ -20,14 +20,9 @@ public static class Ga4WeeklyTelemetry
             Ga4ErrorCountKind.RestoreFailed => Ga4WeeklyStats.Field.ErrorRestoreFailedCount,
             _ => throw new ArgumentOutOfRangeException(nameof(kind)),
         };
-        Increment(new ServiceDatabase(AppContext.BaseDirectory), column);
-    }
-
-    internal static void Increment(ServiceDatabase db, string column)
-    {
         lock (s_Lock)
         {
-            using SqliteConnection conn = db.CreateConnection();
+            using SqliteConnection conn = new ServiceDatabase(AppContext.BaseDirectory).CreateConnection();
             using SqliteTransaction trans = conn.BeginTransaction();
             using SqliteCommand cmd = conn.CreateCommand();
             cmd.Transaction = trans;
