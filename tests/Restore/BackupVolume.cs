@@ -30,8 +30,8 @@ public sealed class BackupVolume : IDisposable
     public long AddDirectory(long type, string originalPath) =>
         Insert(new Dir { DirectoryType = type, RealPath = type.ToString(), OriginalPath = originalPath, BackupType = Dir.BackupTypeEnum.Must, DeleteFlag = 0 });
 
-    public long AddFile(long directoryId, string originalPath, long size) =>
-        Insert(new File { DirectoryId = directoryId, RealPath = Path.GetFileName(originalPath), OriginalPath = originalPath, Hash = "", Size = size, LastWriteTimeFT = 1 });
+    public long AddFile(long directoryId, string originalPath, long size, string hash = "") =>
+        Insert(new File { DirectoryId = directoryId, RealPath = Path.GetFileName(originalPath), OriginalPath = originalPath, Hash = hash, Size = size, LastWriteTimeFT = 1 });
 
     public List<string> HistoryMessagesSince(long id)
     {
