@@ -33,6 +33,19 @@ public sealed class BackupVolume : IDisposable
     public long AddFile(long directoryId, string originalPath, long size, string hash = "") =>
         Insert(new File { DirectoryId = directoryId, RealPath = Path.GetFileName(originalPath), OriginalPath = originalPath, Hash = hash, Size = size, LastWriteTimeFT = 1 });
 
+    /// <summary>A Desktop directory: its backup copies go under BackupRoot/Desktop/10, restores into SavePath/Desktop.</summary>
+    public long AddDesktop() => AddDirectory(Dir.DirectoryTypeEnum.Desktop, "\\");
+
+    /// <summary>A backed-up file with its copy under the backup root; hashOf gives another content's XXH3 (a broken copy).</summary>
+    public long AddDesktopFile(long desktop, string name, string content, string? hashOf = null)
+    {
+        string folder = Path.Combine(BackupRoot, "Desktop", Dir.DirectoryTypeEnum.Desktop.ToString());
+        System.IO.Directory.CreateDirectory(folder);
+        System.IO.File.WriteAllText(Path.Combine(folder, name), content);
+        string hash = Convert.ToHexString(System.IO.Hashing.XxHash3.Hash(System.Text.Encoding.UTF8.GetBytes(hashOf ?? content)));
+        return AddFile(desktop, "\\" + name, content.Length, hash);
+    }
+
     public List<string> HistoryMessagesSince(long id)
     {
         using var conn = ServiceDb.CreateConnection();

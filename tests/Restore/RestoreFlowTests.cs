@@ -1,11 +1,8 @@
-using System.IO.Hashing;
-using System.Text;
 using CyraTra.Restore.Managers;
 using CyraTra.Restore.Models.Request;
 using CyraTra.Restore.Models.Responses;
 using CyraTra.Restore.Services;
 using Xunit;
-using Dir = CyraTra.Common.DB.Backup.Directory;
 
 namespace CyraTra.Tests.Restore;
 
@@ -23,19 +20,11 @@ public class RestoreFlowTests
         GetRestoreResultManager.Instance.Clear();
         using var vol = new BackupVolume();
         using var save = new TempFolder();
-        long desktop = vol.AddDirectory(Dir.DirectoryTypeEnum.Desktop, "\\");
-        string backupDir = Path.Combine(vol.BackupRoot, "Desktop", Dir.DirectoryTypeEnum.Desktop.ToString());
+        long desktop = vol.AddDesktop();
         string restoreDir = Path.Combine(save.Path, "Desktop");
-        System.IO.Directory.CreateDirectory(backupDir);
         System.IO.Directory.CreateDirectory(restoreDir);
-        long Backed(string name, string content, string? hashOf = null)
-        {
-            System.IO.File.WriteAllText(Path.Combine(backupDir, name), content);
-            string hash = Convert.ToHexString(XxHash3.Hash(Encoding.UTF8.GetBytes(hashOf ?? content)));
-            return vol.AddFile(desktop, "\\" + name, content.Length, hash);
-        }
-        long a = Backed("a.txt", "backup a"), b = Backed("b.txt", "backup b"), c = Backed("c.txt", "backup c");
-        long broken = Backed("d.txt", "backup d", hashOf: "something else");
+        long a = vol.AddDesktopFile(desktop, "a.txt", "backup a"), b = vol.AddDesktopFile(desktop, "b.txt", "backup b"), c = vol.AddDesktopFile(desktop, "c.txt", "backup c");
+        long broken = vol.AddDesktopFile(desktop, "d.txt", "backup d", hashOf: "something else");
         System.IO.File.WriteAllText(Path.Combine(restoreDir, "a.txt"), "mine");
         System.IO.File.WriteAllText(Path.Combine(restoreDir, "b.txt"), "mine");
         long before = vol.LastHistoryId();

@@ -29,6 +29,17 @@ namespace CyraTra.Common.Network
                 options.MaxSendMessageSize = 134217728;
             });
 
+            if (!OperatingSystem.IsWindows())
+            {
+                // Off Windows there are no named pipes: NamedPipeClientStream connects to a Unix
+                // domain socket of this name, so RpcChannel reaches the server unchanged.
+                string socketPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CoreFxPipe_" + pipeName);
+                System.IO.File.Delete(socketPath);
+                builder.WebHost.ConfigureKestrel(options => options.ListenUnixSocket(socketPath, listenOptions => listenOptions.Protocols = HttpProtocols.Http2));
+                app = builder.Build();
+                return;
+            }
+
             PipeSecurity pipeSec = new PipeSecurity();
             pipeSec.AddAccessRule(new PipeAccessRule(
                 new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null),

@@ -20,6 +20,14 @@ public static class Ga4WeeklyTelemetry
             Ga4ErrorCountKind.RestoreFailed => Ga4WeeklyStats.Field.ErrorRestoreFailedCount,
             _ => throw new ArgumentOutOfRangeException(nameof(kind)),
         };
+        Increment(column);
+    }
+
+    /// <summary>A toast the service sent was clicked.</summary>
+    public static void RecordNotificationClicked() => Increment(Ga4WeeklyStats.Field.NotificationClickedCount);
+
+    private static void Increment(string column)
+    {
         lock (s_Lock)
         {
             using SqliteConnection conn = new ServiceDatabase(AppContext.BaseDirectory).CreateConnection();
