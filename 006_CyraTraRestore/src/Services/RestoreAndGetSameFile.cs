@@ -1179,7 +1179,7 @@ namespace CyraTra.Restore.Services
         }
 
 
-        private Dictionary<long, string> GetSpecialFolderPaths(string sid)
+        public Dictionary<long, string> GetSpecialFolderPaths(string sid)
         {
             var map = new Dictionary<long, string>();
 

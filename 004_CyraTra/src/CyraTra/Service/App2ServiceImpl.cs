@@ -342,6 +342,11 @@ namespace CyraTra.Service
                 if (row.FirstViewDate != null) h.FirstViewDate = row.FirstViewDate.Value;
                 resp.Histories.Add(h);
             }
+            // 一覧を見たので既読にする (AS041002 の未読の有無)
+            reader.Close();
+            cmd.CommandText = $"update {History.TableName} set {History.Field.FirstViewDate} = @now where {History.Field.FirstViewDate} is null";
+            cmd.Parameters.AddWithValue("@now", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+            cmd.ExecuteNonQuery();
             return Task.FromResult(resp);
         }
 
