@@ -10,9 +10,7 @@ using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Navigation;
 using Microsoft.Windows.AppLifecycle;
 
-using CyraTra.App.Pages.D016;
 using CyraTra.App.Pages.D061;
-using CyraTra.App.Pages.D181;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -75,7 +75,7 @@ public sealed partial class UI_D025 : ContentDialog
         }
 
         // 初期値を設定（以前の入力値）
-        dialog.passwordSettingControl.Initialize(questions, initialPassword, initialSecurityQuestion, initialSecurityAnswer, authMode: true);
+        dialog.passwordSettingControl.Initialize(questions, initialPassword, initialSecurityQuestion, initialSecurityAnswer, useSecurityQuestion: true);
 
         await dialog.ShowAsync();
 

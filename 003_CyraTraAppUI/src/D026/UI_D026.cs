@@ -74,7 +74,7 @@ public sealed partial class UI_D026 : ContentDialog
             var resultDrive = new DriveInfo(
                 selectedDrive.DriveLetter,
                 selectedDrive.VolumeLabel,
-                selectedDrive.IsAvailable
+                selectedDrive.Is2ndSsd, string.Empty
                 );
             return (DriveSelectionResult.OK, resultDrive);
         }
@@ -91,7 +91,7 @@ public sealed partial class UI_D026 : ContentDialog
             var resultDrive = new DriveInfo(
                 selectedDrive.DriveLetter,
                 selectedDrive.VolumeLabel,
-                selectedDrive.IsAvailable
+                selectedDrive.Is2ndSsd, string.Empty
                 );
             return (DriveSelectionResult.Cancel, resultDrive);
         }
@@ -107,7 +107,7 @@ public sealed partial class UI_D026 : ContentDialog
     {
         // The view model must exist before InitializeComponent, because the x:Bind bindings in the
         // XAML read _viewModel while the page is being built.
-        _viewModel = new UI_D026ViewModel(config, driveItems);
+        _viewModel = new UI_D026ViewModel(config, driveItems) { OkButtonText = config.OkButtonText, CancelButtonText = config.CancelButtonText };
         InitializeComponent();
 
         // コンテンツを設定

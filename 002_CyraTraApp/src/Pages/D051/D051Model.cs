@@ -11,7 +11,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using CyraTra.Common.Network;
 using CyraTra.Common.Network.Message;
-using CyraTra.Common.Network.Message.App2Service;
+using static CyraTra.Common.Network.Message.App2Service;
 using CyraTra.Common.Util.DriveHelper;
 using Microsoft.UI.Xaml;
 using CyraTra.Common.Util;

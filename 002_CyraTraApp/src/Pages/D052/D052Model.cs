@@ -13,7 +13,7 @@ using CyraTra.App.Pages.D053;
 using CyraTra.AppUI.D056;
 using CyraTra.Common.Network;
 using CyraTra.Common.Network.Message;
-using CyraTra.Common.Network.Message.App2Service;
+using static CyraTra.Common.Network.Message.App2Service;
 using CyraTra.Common.Util.DriveHelper;
 using CyraTra.Common.Util.Validate;
 using System.Diagnostics;

@@ -2,7 +2,7 @@ using Google.Protobuf.WellKnownTypes;
 using CyraTra.App.Helpers;
 using CyraTra.Common.Network;
 using CyraTra.Common.Network.Message;
-using CyraTra.Common.Network.Message.App2Service;
+using static CyraTra.Common.Network.Message.App2Service;
 
 
 namespace CyraTra.App.Pages.D000.Helpers

@@ -245,7 +245,7 @@ namespace CyraTra.AppUI.Infrastructure.DiskInfo.DiskInfoHelper
                     statuses[driveLetter] = protectionStatus switch
                     {
                         0 => BitLockerStatus.NotEncryptedOrUnsupported,
-                        1 => lockStatus == 0 ? BitLockerStatus.Unlocked : BitLockerStatus.Locked,
+                        1 => lockStatus == 0 ? BitLockerStatus.EncryptedUnlocked : BitLockerStatus.EncryptedLocked,
                         _ => BitLockerStatus.Unknown
                     };
                 }
