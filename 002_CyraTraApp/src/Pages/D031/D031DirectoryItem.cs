@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CyraTra.App.Controls;
-using CyraTra.Common.Network.Message.AS031003Request.Types;
+using static CyraTra.Common.Network.Message.AS031003Request.Types;
 using Directory = CyraTra.Common.Network.Message.AS031003Request.Types.Directory;
 
 namespace CyraTra.App.Pages.D031

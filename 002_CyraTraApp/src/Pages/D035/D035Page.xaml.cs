@@ -5,12 +5,12 @@ namespace CyraTra.App.Pages.D035
 {
     public sealed partial class D035Page : global::Microsoft.UI.Xaml.Controls.Page
     {
-        public global::CyraTra.App.Pages.D035.t.D035Model Model { get; }
+        public global::CyraTra.App.Pages.D035.D035Model Model { get; }
 
         public D035Page()
         {
             this.InitializeComponent();
-            this.Model = new global::CyraTra.App.Pages.D035.t.D035Model(this);
+            this.Model = new global::CyraTra.App.Pages.D035.D035Model(this);
             // Required caching keeps this instance and its model across navigations until leaving
             // for D031Page.
             this.NavigationCacheMode = global::Microsoft.UI.Xaml.Navigation.NavigationCacheMode.Required;
@@ -43,7 +43,7 @@ namespace CyraTra.App.Pages.D035
             {
                 // Any other source reloads the model from the parameter, which must be a
                 // NavigateParam or the cast throws.
-                this.Model.LoadModel((global::CyraTra.App.Pages.D035.t.D035Model.NavigateParam)e.Parameter);
+                this.Model.LoadModel((global::CyraTra.App.Pages.D035.D035Model.NavigateParam)e.Parameter);
             }
         }
 

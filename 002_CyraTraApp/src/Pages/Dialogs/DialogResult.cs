@@ -1,0 +1,11 @@
+namespace CyraTra.App.Pages.Dialogs;
+
+/// <summary>
+/// CustomModalDialog をどのボタンで閉じたか (None は閉じるボタンや Esc)。
+/// </summary>
+public enum DialogResult
+{
+    None,
+    Primary,
+    Secondary,
+}
