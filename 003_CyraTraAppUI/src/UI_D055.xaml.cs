@@ -13,7 +13,6 @@ using Microsoft.UI.Xaml.Controls;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using CyraTra.AppUI.D044.Models;
 using CyraTra.AppUI.ViewModels;
 using CyraTra.AppUI.D055.Models;
 

@@ -5,9 +5,7 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Markup;
 using Microsoft.UI.Xaml.Media;
-using CyraTra.AppUI.Common.Queue;
 using CyraTra.AppUI.Common.Shell;
-using CyraTra.AppUI.Common.Utilities;
 using CyraTra.AppUI.Services.Folder;
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
@@ -17,6 +15,7 @@ using Windows.UI;
 using Microsoft.UI;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Composition.SystemBackdrops;
+using DispatcherQueue = Microsoft.UI.Dispatching.DispatcherQueue;
 
 namespace CyraTra.AppUI.D056;
 
@@ -422,10 +421,8 @@ public sealed partial class CUI_D056 : ContentDialog
             var icon = await ShellIconLoader.GetAsync(
                 folderItem.Path,
                 isFolder: true,
-                dq: _dq,
-                options: ShellIconLoadOptions.UseRealPath,
-                useRetryQueue: true,
-                calledFromOutsideDispatcher: null
+                dispatcherQueue: _dq,
+                options: ShellIconLoadOptions.UseRealPath
             );
 
             if (icon != null)

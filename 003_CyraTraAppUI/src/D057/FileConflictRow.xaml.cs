@@ -90,10 +90,10 @@ public sealed partial class FileConflictRow : UserControl
             // reused.
             var leftTask = ShellIconLoader.GetAsync(
                 item.Left.Path,
-                isDirectory: false,
+                isFolder: false,
                 dispatcherQueue: dq,
                 options: ShellIconLoadOptions.UseRealPath,
-                onThumbnail: icon =>
+                onIconUpdated: icon =>
                 {
                     if (!ct.IsCancellationRequested)
                         LeftIconImage.Source = icon;
@@ -101,10 +101,10 @@ public sealed partial class FileConflictRow : UserControl
 
             var rightTask = ShellIconLoader.GetAsync(
                 item.Right.Path,
-                isDirectory: false,
+                isFolder: false,
                 dispatcherQueue: dq,
                 options: ShellIconLoadOptions.UseRealPath,
-                onThumbnail: icon =>
+                onIconUpdated: icon =>
                 {
                     if (!ct.IsCancellationRequested)
                         RightIconImage.Source = icon;

@@ -4,9 +4,7 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Media.Imaging;
-using CyraTra.AppUI.Common.Queue;
 using CyraTra.AppUI.Common.Shell;
-using CyraTra.AppUI.D026.RestoreExecute.Messages;
 using CyraTra.AppUI.D055.Models;
 using CyraTra.AppUI.ViewModels;
 using System.Collections.Concurrent;
@@ -378,7 +376,7 @@ public sealed partial class FilePickerPage : UserControl
         {
             // 反转状态：选中→未选中，其他状态→选中
             RestoreSelectionState newState = node.CheckState == RestoreSelectionState.Checked
-                ? RestoreSelectionState.None
+                ? RestoreSelectionState.Unchecked
                 : RestoreSelectionState.Checked;
 
             node.CheckState = newState;

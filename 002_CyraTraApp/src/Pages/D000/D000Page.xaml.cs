@@ -15,11 +15,8 @@ using System.Threading.Tasks;
 using Windows.Networking.PushNotifications;
 using Windows.UI.Notifications;
 using CyraTra.Common.DB.App;
-using CyraTra.Common.DB.Restore;
-using CyraTra.Common.Debug;
 using CyraTra.Common.Network;
 using CyraTra.Common.Network.Message;
-using CyraTra.App.Dialogs;
 using CyraTra.App.Pages.D000.Helpers;
 using CyraTra.App.Pages.D001;
 using CyraTra.App.Pages.D021;
@@ -38,21 +35,16 @@ using CyraTra.Common.Util.DriveHelper;
 using DialogResult = CyraTra.App.Pages.Dialogs.DialogResult;
 using static CyraTra.App.Pages.D052.D052Model;
 using System.Security.Principal;
-using CyraTra.App.Services;
 using static CyraTra.App.Util.ExecutionHelper;
 using static CyraTra.App.Util.ServiceControllerHelper;
-using CyraTra.App.Styles;
 using Microsoft.UI;
 using Windows.Media.Protection.PlayReady;
 using Windows.Services.Maps;
 using Microsoft.UI.Text;
-using CyraTra.App.Constants;
 using CyraTra.App.Controls;
-using CyraTra.App.Navigation;
 using CyraTra.App.Helpers;
 using CyraTra.AppUI.D026;
 using CyraTra.AppUI.Services;
-using CyraTra.Common.Interop;
 
 using static CyraTra.App.Pages.D000.Helpers.D000AuthHelper;
 using static CyraTra.App.Pages.D000.Helpers.D000DialogHelper;
@@ -164,8 +156,8 @@ public sealed partial class D000Page : Page
             var appInfo = GetAppInfo();
 
             // A null response or a non-Completion result ends the app silently, with no dialog.
-            var resp = GetAS000001Response(AS000001Request.Types.CallerType.Start);
-            if (resp == null || resp.Result != AS000001Response.Types.Result.Completion)
+            var resp = GetAS000001Response(AS000001Request.Types.CallerType.Unknown);
+            if (resp == null || resp.Result != AS000001Response.Types.Result.Ok)
             {
                 Microsoft.UI.Xaml.Application.Current.Exit();
                 return;
@@ -421,7 +413,7 @@ public sealed partial class D000Page : Page
 
                 // A null retry response gives a null volume list to the context builder; what it
                 // builds from that is up to D000VolumeHelper.
-                var newResp = this.GetAS000001Response(AS000001Request.Types.CallerType.Retry);
+                var newResp = this.GetAS000001Response(AS000001Request.Types.CallerType.InitialSetup);
                 var newAvailableTargetVolumn = newResp?.AvailableTargetVolumn;
 
                 context = D000VolumeHelper.BuildAvailableVolumnContext(newAvailableTargetVolumn);
@@ -552,7 +544,7 @@ public sealed partial class D000Page : Page
                         ? HomePageCheckResult.HistoryPage
                         : HomePageCheckResult.Exit;
                 }
-            case AS000001Response.Types.Volumn.Types.Status.ReadOnly:
+            case AS000001Response.Types.Volumn.Types.Status.Readonly:
                 { 
                     D000HistoryHelper.SendMessageToHistory(this.channel, D000HistoryHelper.GetBackupVolumnIsReadonlyMessage(targetVolumn.VolumnName));
 
@@ -602,8 +594,8 @@ public sealed partial class D000Page : Page
             {
                 // Each retry asks the service again with CallerType.RestoreRetry and rebuilds the
                 // context from the fresh response.
-                resp = this.GetAS000001Response(AS000001Request.Types.CallerType.RestoreRetry);
-                if (resp == null || resp.Result != AS000001Response.Types.Result.Completion)
+                resp = this.GetAS000001Response(AS000001Request.Types.CallerType.RestoreOnly);
+                if (resp == null || resp.Result != AS000001Response.Types.Result.Ok)
                 {
                     return (RestoreCheckResult.Exit, null);
                 }
@@ -627,7 +619,7 @@ public sealed partial class D000Page : Page
             var availableVolumns = context.GetNormalBackupVolumns();
             foreach (var kv in context.VolumnMap)
             {
-                if (kv.Value.HasBackup && kv.Value.VolumnStatus == AS000001Response.Types.Volumn.Types.Status.ReadOnly)
+                if (kv.Value.HasBackup && kv.Value.VolumnStatus == AS000001Response.Types.Volumn.Types.Status.Readonly)
                 {
                     availableVolumns.Add(kv.Value.VolumnName, kv.Value);
                 }
@@ -1214,7 +1206,7 @@ public sealed partial class D000Page : Page
         return isNeedConfirmPolicy || isNeedConfirmEula;
     }
 
-    private AS000001Response GetAS000001Response(AS000001Request.Types.CallerType callerType = AS000001Request.Types.CallerType.Start)
+    private AS000001Response GetAS000001Response(AS000001Request.Types.CallerType callerType = AS000001Request.Types.CallerType.Unknown)
     {
         var (eulaVersion, priVersion) = AppInfoStore.GetAcceptedDocVersions();
 
@@ -1299,7 +1291,7 @@ public sealed partial class D000Page : Page
         var is_normalmode = true;
         foreach (var directory in response.Directories)
         {
-            if (directory.BackupType == AS041002Response.Types.Directory.Types.BackupType.Exclude)
+            if (directory.BackupType == AS041002Response.Types.Directory.Types.BackupType.Not)
             {
                 is_normalmode = false;
                 break;
@@ -1318,13 +1310,13 @@ public sealed partial class D000Page : Page
 
     private bool IsAppInitialized(AS000001Response response)
     {
-        return response?.InitFlag == AS000001Response.Types.InitFlag.Completed;
+        return response?.InitFlag == AS000001Response.Types.InitFlag.Inited;
     }
 
     private async Task<bool> AuthenticateBeforeNavigateHistoryPage()
     {
-        var response = this.GetAS000001Response(AS000001Request.Types.CallerType.ToHistoryPage);
-        if (response == null || response.Result != AS000001Response.Types.Result.Completion)
+        var response = this.GetAS000001Response(AS000001Request.Types.CallerType.Home);
+        if (response == null || response.Result != AS000001Response.Types.Result.Ok)
         {
             return false;
         }

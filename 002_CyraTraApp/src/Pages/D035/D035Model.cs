@@ -206,7 +206,7 @@ public partial class D035Model : ObservableObject, IDisposable
                 var req = new AS035003Request()
                 {
                     TargetVolumn = this.targetVolumn,
-                    Usage = isBusiness ? AS035003Request.Types.Usage.Business : AS035003Request.Types.Usage.Personal
+                    Usage = isBusiness ? AS035003Request.Types.Usage.Business : AS035003Request.Types.Usage.Private
                 };
                 var result = ServiceCallUiHelper.Execute(
                     this.channel,
@@ -220,7 +220,7 @@ public partial class D035Model : ObservableObject, IDisposable
                 if (result.IsSuccess && result.Response != null)
                 {
                     var response = result.Response;
-                    if (response.Result == AS035003Response.Types.Result.Success)
+                    if (response.Result == AS035003Response.Types.Result.Ok)
                     {
                         // GRPCのレスポンスはEqualsやSetが実装されていないので仕方なく要素ごとにコピーしてる
                         var defaultExtensions = new List<AS031003Request.Types.ExtensionGroup>();

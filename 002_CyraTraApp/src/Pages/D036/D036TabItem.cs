@@ -41,8 +41,8 @@ namespace CyraTra.App.Pages.D036
         {
             var viewData = new TileItemData
             {
-                CheckState = ext.BackupFlag == AS031003Request.Types.ExtensionGroup.Types.Extension.Types.BackupFlag.BackupFlagOn ? CheckState.Checked : CheckState.Unchecked,
-                Removable = ext.Type == AS031003Request.Types.ExtensionGroup.Types.Extension.Types.Type.TypeUser,
+                CheckState = ext.BackupFlag == AS031003Request.Types.ExtensionGroup.Types.Extension.Types.BackupFlag.Backup ? CheckState.Checked : CheckState.Unchecked,
+                Removable = ext.Type == AS031003Request.Types.ExtensionGroup.Types.Extension.Types.Type.User,
                 Text = ext.Name
             };
 
@@ -53,8 +53,8 @@ namespace CyraTra.App.Pages.D036
                 if (e.PropertyName == nameof(viewData.CheckState))
                 {
                     ext.BackupFlag = viewData.CheckState == CheckState.Checked ?
-                        AS031003Request.Types.ExtensionGroup.Types.Extension.Types.BackupFlag.BackupFlagOn :
-                        AS031003Request.Types.ExtensionGroup.Types.Extension.Types.BackupFlag.BackupFlagOff;
+                        AS031003Request.Types.ExtensionGroup.Types.Extension.Types.BackupFlag.Backup :
+                        AS031003Request.Types.ExtensionGroup.Types.Extension.Types.BackupFlag.NotBackup;
                 }
             };
             return viewData;
@@ -65,8 +65,8 @@ namespace CyraTra.App.Pages.D036
             var ext = new AS031003Request.Types.ExtensionGroup.Types.Extension
             {
                 Name = extensionName,
-                BackupFlag = AS031003Request.Types.ExtensionGroup.Types.Extension.Types.BackupFlag.BackupFlagOn,
-                Type = AS031003Request.Types.ExtensionGroup.Types.Extension.Types.Type.TypeUser
+                BackupFlag = AS031003Request.Types.ExtensionGroup.Types.Extension.Types.BackupFlag.Backup,
+                Type = AS031003Request.Types.ExtensionGroup.Types.Extension.Types.Type.User
             };
 
             var viewData = CreateTileItemData(ext);

@@ -92,7 +92,7 @@ namespace CyraTra.App.Pages.D041
                     this.executingCommand = false;
                     return;
                 }
-                if (ret.Response.Result == AS041001Response.Types.Result.Success)
+                if (ret.Response.Result == AS041001Response.Types.Result.Ok)
                 {
                     // The state flips only when the service reports Success. Any other result
                     // keeps the current state, and the buttons below are synced to it again.
@@ -188,7 +188,7 @@ namespace CyraTra.App.Pages.D041
 
                 // Only the Running state counts as running. Every other state shows the start
                 // button.
-                this.backupFlag = (res.BackupFlag == AS041002Response.Types.BackupFlag.Running);
+                this.backupFlag = (res.BackupFlag == AS041002Response.Types.BackupFlag.Backup);
                 this.IsBackupStartBtnShow = !this.backupFlag;
                 this.IsBackupStopBtnShow = this.backupFlag;
                 this.HasUnreadHistory = res.DoHaveUnreadHistory;

@@ -284,13 +284,13 @@ namespace CyraTra.App.Pages.D051
                             ReplySuccess(nowSelectedDriveName, targetVolumn);
                             break;
 
-                        case AS051001Response.Types.Result.PasswordNotMatch:
+                        case AS051001Response.Types.Result.PasswordIncorrect:
                             title = "パスワード確認";
                             message = !string.IsNullOrEmpty(password) ? "パスワードが一致しません。" : "セキュリティー質問が一致しません。";
                             showError = true;
                             break;
 
-                        case AS051001Response.Types.Result.GetDriveInfoError:
+                        case AS051001Response.Types.Result.ServiceDbError:
                             // GetDriveInfoError shows a dialog only when the reply lists no backup
                             // disks. Otherwise it is silent, and the drive menu below is still
                             // refreshed from reply.BackupDisk.

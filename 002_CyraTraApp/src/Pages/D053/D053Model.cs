@@ -179,7 +179,7 @@ namespace CyraTra.App.Pages.D053
                 // AS053003 に対してキャンセル要求を送信
                 var cancelReq = new AS053003Request
                 {
-                    UserAction = AS053003Request.Types.UserAction.CanceledFile
+                    UserAction = AS053003Request.Types.UserAction.Cancel
                 };
 
                 // The call is set to null when completion is handled, so a late cancel finds
@@ -250,7 +250,7 @@ namespace CyraTra.App.Pages.D053
                 {
                     SavePath = savePath,
                     Mode = mode,
-                    UserAction = AS053003Request.Types.UserAction.NoFile,
+                    UserAction = AS053003Request.Types.UserAction.None,
                     TargetVolumn = _receivedDrive,
                     Sid = _userSid
                 };
@@ -304,7 +304,7 @@ namespace CyraTra.App.Pages.D053
                     {
                         // 1. 状況を解析
                         string fileName = resp.LockedFilePath ?? "Unknown File";
-                        var userAction = AS053003Request.Types.UserAction.NoFile;
+                        var userAction = AS053003Request.Types.UserAction.None;
 
                         // 2. ダイアログ表示（リトライしますか？ はい/いいえ）
                         var retry = await UI_D059.ShowAsync(
@@ -321,11 +321,11 @@ namespace CyraTra.App.Pages.D053
                         {
                             // Retry and decline are sent as RetryEncrypt and TryDecrypt; the
                             // service decides what each means.
-                            userAction = AS053003Request.Types.UserAction.RetryEncrypt;
+                            userAction = AS053003Request.Types.UserAction.Retry;
                         }
                         else
                         {
-                            userAction = AS053003Request.Types.UserAction.TryDecrypt; //復号化で再度暗号化ファイルかどうか確認する
+                            userAction = AS053003Request.Types.UserAction.Skip; //復号化で再度暗号化ファイルかどうか確認する
                         }
                         var waitForUserReq = new AS053003Request
                         {
@@ -450,7 +450,7 @@ namespace CyraTra.App.Pages.D053
 
                                 var req04 = new AS053004Request();
                                 req04.TargetVolumn = _receivedDrive;
-                                req04.UserAction = AS053004Request.Types.UserAction.NoFile;
+                                req04.UserAction = AS053004Request.Types.UserAction.None;
                                 req04.SameNameFileList.AddRange(replies);
 
                                 Trace.WriteLine($"[D053] Start same-name flow. rootNull={xamlRoot is null}, sameNameCount={replies.Count}");
@@ -560,7 +560,7 @@ namespace CyraTra.App.Pages.D053
                     {
                         // ここでダイアログ表示 ...
                         string fileName256 = resp.LockedFilePath ?? "Unknown File";
-                        var userAction = AS053004Request.Types.UserAction.NoFile;
+                        var userAction = AS053004Request.Types.UserAction.None;
 
                         var retry = await UI_D059.ShowAsync(
                             xamlRoot,
@@ -572,11 +572,11 @@ namespace CyraTra.App.Pages.D053
 
                         if (retry)
                         {
-                            userAction = AS053004Request.Types.UserAction.RetryEncrypt;
+                            userAction = AS053004Request.Types.UserAction.Retry;
                         }
                         else
                         {
-                            userAction = AS053004Request.Types.UserAction.TryDecrypt; //復号化で再度暗号化ファイルかどうか確認する
+                            userAction = AS053004Request.Types.UserAction.Skip; //復号化で再度暗号化ファイルかどうか確認する
                         }
                         var waitForUserReq = new AS053004Request
                         {

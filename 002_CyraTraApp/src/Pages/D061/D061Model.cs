@@ -89,8 +89,8 @@ public partial class D061Model : ObservableObject
                 request,
                 deadline: DateTime.UtcNow.AddSeconds(30));
 
-            if ((response.Result == AS000000Response.Types.Result.Success) &&
-                (response.InitFlag == AS000000Response.Types.InitFlag.Success))
+            if ((response.Result == AS000000Response.Types.Result.Ok) &&
+                (response.InitFlag == AS000000Response.Types.InitFlag.Inited))
             {
                 //正常
             }
@@ -111,7 +111,7 @@ public partial class D061Model : ObservableObject
         var value = AppConfig.Instance.GetValue<UsageMode>();
         var req = new AS031001Request
         {
-            Usage = (value == "2") ? AS031001Request.Types.Usage.CyraTra : AS031001Request.Types.Usage.FileLibrary
+            Usage = (value == "2") ? AS031001Request.Types.Usage.Business : AS031001Request.Types.Usage.Private
         };
 
         var r = ServiceCallUiHelper.Execute(_channel, client => client.AS031001(req));
@@ -182,7 +182,7 @@ public partial class D061Model : ObservableObject
             }
 
             var response = r.Response;
-            if (response.Result != AS061001Response.Types.Result.Success)
+            if (response.Result != AS061001Response.Types.Result.Ok)
             {
                 Trace.WriteLine($"AS061001からのrespone: {response.Result}");
                 return [];

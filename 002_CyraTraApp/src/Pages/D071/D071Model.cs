@@ -184,10 +184,10 @@ public partial class D071Model : ObservableObject
             // notification of its own, so it is raised here after both are set.
             OnPropertyChanged(nameof(VersionDisplay));
 
-            if (response.Result == AS071002Response.Types.Result.Success)
+            if (response.Result == AS071002Response.Types.Result.Ok)
             {
                 // Only an explicit Agree turns the switch on; any other flag value shows it off.
-                OperationHistoryEnabled = response.Ga4Flag == AS071002Response.Types.GA4Flag.Agree;
+                OperationHistoryEnabled = response.Ga4Flag == AS071002Response.Types.GA4Flag.Enabled;
             }
             else
             {
@@ -209,7 +209,7 @@ public partial class D071Model : ObservableObject
         {
             var req = new AS071001Request
             {
-                Ga4Flag = enabled ? AS071001Request.Types.GA4Flag.Agree : AS071001Request.Types.GA4Flag.NotAgree
+                Ga4Flag = enabled ? AS071001Request.Types.GA4Flag.Enabled : AS071001Request.Types.GA4Flag.Disabled
             };
 
             var result = await ServiceCallUiHelper.ExecuteAsync<AS071001Response>(
@@ -224,7 +224,7 @@ public partial class D071Model : ObservableObject
 
             var response = result.Response;
 
-            if (response.Result != AS071001Response.Types.Result.Success)
+            if (response.Result != AS071001Response.Types.Result.Ok)
             {
                 System.Diagnostics.Trace.WriteLine($"AS071001からのresponse: {response.Result}");
 

@@ -74,7 +74,7 @@ namespace CyraTra.App.Pages.D000.Helpers
             Trace.WriteLine($"AuthBackup(): SetPCUsage {value.ToString()}");
 
             AppConfig.Instance.SetValue<UsageMode>(
-            value == AS000002Response.Types.Usage.Backupping ? "1" : "2");
+            value == AS000002Response.Types.Usage.Private ? "1" : "2");
             // Reads the value back so the trace shows what the config actually holds after the
             // write.
             string check = AppConfig.Instance.GetValue<UsageMode>();

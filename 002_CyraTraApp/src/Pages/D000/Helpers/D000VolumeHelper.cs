@@ -16,11 +16,11 @@ internal static class D000VolumeHelper
         {
             case AS000001Response.Types.Volumn.Types.Status.Locked:
                 return "暗号ロック状態";
-            case AS000001Response.Types.Volumn.Types.Status.ReadOnly:
+            case AS000001Response.Types.Volumn.Types.Status.Readonly:
                 return "読み取り専用";
             case AS000001Response.Types.Volumn.Types.Status.Broken:
                 return "ストレージ異常";
-            case AS000001Response.Types.Volumn.Types.Status.Invalid:
+            case AS000001Response.Types.Volumn.Types.Status.PermissionError:
                 return "アクセスできません";
             default:
                 return string.Empty;
@@ -39,12 +39,12 @@ internal static class D000VolumeHelper
             var driveInfo = new System.IO.DriveInfo(volumn.VolumnName);
 
             bool isSelectable;
-            if (volumn.VolumnStatus == AS000001Response.Types.Volumn.Types.Status.Ok)
+            if (volumn.VolumnStatus == AS000001Response.Types.Volumn.Types.Status.Normal)
             {
                 isSelectable = true;
             }
             else if (isRestore &&
-                     (volumn.VolumnStatus == AS000001Response.Types.Volumn.Types.Status.ReadOnly ||
+                     (volumn.VolumnStatus == AS000001Response.Types.Volumn.Types.Status.Readonly ||
                       volumn.VolumnStatus == AS000001Response.Types.Volumn.Types.Status.Broken))
             {
                 isSelectable = true;
@@ -130,7 +130,7 @@ internal static class D000VolumeHelper
             var normalVolumns = new Dictionary<string, AS000001Response.Types.Volumn>();
             foreach (var pair in this.VolumnMap)
             {
-                if (pair.Value.HasBackup && pair.Value.VolumnStatus == AS000001Response.Types.Volumn.Types.Status.Ok)
+                if (pair.Value.HasBackup && pair.Value.VolumnStatus == AS000001Response.Types.Volumn.Types.Status.Normal)
                 {
                     normalVolumns.Add(pair.Value.VolumnName, pair.Value);
                 }
