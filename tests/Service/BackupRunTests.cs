@@ -19,7 +19,8 @@ public class BackupRunTests : IClassFixture<RunningService>
     {
         string volume = Path.Combine(tmp.Path, "vol");
         System.IO.Directory.CreateDirectory(volume);
-        var req = new AS031003Request { TargetVolumn = volume, UserSid = "S-1", UserGuid = "g", Password = "pw" };
+        // Folders of type Other are relative to the backed-up volume; the empty volume makes these absolute paths that.
+        var req = new AS031003Request { TargetVolumn = volume, OriginalVolumn = "", UserSid = "S-1", UserGuid = "g", Password = "pw" };
         foreach (var source in sources)
             req.Directories.Add(new AS031003Request.Types.Directory { Name = source, DirectoryType = AS031003Request.Types.Directory.Types.DirectoryType.Other, BackupType = AS031003Request.Types.Directory.Types.BackupType.Must });
         var group = new AS031003Request.Types.ExtensionGroup { Name = "docs", Priority = 1, BackupFlag = AS031003Request.Types.ExtensionGroup.Types.BackupFlag.Backup, Category = AS031003Request.Types.ExtensionGroup.Types.Category.Document };

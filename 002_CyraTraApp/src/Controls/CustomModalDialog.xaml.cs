@@ -4,7 +4,6 @@ using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Input;
 using System;
 using System.Threading.Tasks;
-using CyraTra.App.Pages.Dialogs;
 
 namespace CyraTra.App.Controls;
 

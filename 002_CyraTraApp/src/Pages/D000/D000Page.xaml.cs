@@ -24,19 +24,14 @@ using static CyraTra.App.Pages.D021.D021Model;
 using CyraTra.App.Pages.D022;
 using static CyraTra.App.Pages.D022.D022Model;
 using CyraTra.App.Pages.D041;
-using CyraTra.App.Pages.D050;
-using static CyraTra.App.Pages.D050.D050Model;
 using CyraTra.App.Pages.D051;
-using static CyraTra.App.Pages.D051.D051Helper;
 using static CyraTra.App.Pages.D051.D051Model;
 using CyraTra.App.Pages.D061;
 using CyraTra.App.Util;
 using CyraTra.Common.Util.DriveHelper;
-using DialogResult = CyraTra.App.Pages.Dialogs.DialogResult;
+using DialogResult = CyraTra.App.Controls.DialogResult;
 using static CyraTra.App.Pages.D052.D052Model;
 using System.Security.Principal;
-using static CyraTra.App.Util.ExecutionHelper;
-using static CyraTra.App.Util.ServiceControllerHelper;
 using Microsoft.UI;
 using Windows.Media.Protection.PlayReady;
 using Windows.Services.Maps;
@@ -467,7 +462,7 @@ public sealed partial class D000Page : Page
                     var drives = D000VolumeHelper.CreateSelectableDriveInfos(volumnWithBackup);
 
                     var (result, driveInfo) = await UI_D026.ShowAsync(XamlRoot, drives, config);
-                    if (result == DriveSelectionResult.ConfirmDrive)
+                    if (result == DriveSelectionResult.OK)
                     {
                         return (InitializeCheckResult.InitialPage, driveInfo.DriveLetter);
                     }
@@ -653,10 +648,10 @@ public sealed partial class D000Page : Page
             else
             {
                 var config = CreateMultipleDriveSelectDialogConfig1();
-                var drives = D000VolumeHelper.CreateSelectableDriveInfos(availableVolumns.Values.ToArray(), preserveOrder: true);
+                var drives = D000VolumeHelper.CreateSelectableDriveInfos(availableVolumns.Values.ToArray(), isRestore: true);
 
                 var (result, selectVolumn) = await UI_D026.ShowAsync(XamlRoot, drives, config);
-                if (result == DriveSelectionResult.ConfirmDrive)
+                if (result == DriveSelectionResult.OK)
                 {
                     // Access is revoked on every disk except the chosen one. Comparison ignores
                     // case, so "e:" and "E:" count as the same disk.
@@ -837,10 +832,10 @@ public sealed partial class D000Page : Page
                 while (true)
                 {
                     var config = CreateMultipleDriveSelectDialogConfig2();
-                    var drives = D000VolumeHelper.CreateSelectableDriveInfos(context.VolumnWithBackup.Values.ToArray(), preserveOrder: true);
+                    var drives = D000VolumeHelper.CreateSelectableDriveInfos(context.VolumnWithBackup.Values.ToArray(), isRestore: true);
 
                     var (result, driveInfo) = await UI_D026.ShowAsync(XamlRoot, drives, config);
-                    if (result == DriveSelectionResult.ConfirmDrive)
+                    if (result == DriveSelectionResult.OK)
                     {
                         // Access on every backup disk except the chosen one is revoked before
                         // restore.
@@ -850,7 +845,7 @@ public sealed partial class D000Page : Page
                         return (RestoreSelectResult.Restore, D000VolumeHelper.FindTargetVolumn(context.VolumnWithBackup.Values.ToArray(), driveInfo.DriveLetter));
                     }
 
-                    if (result == DriveSelectionResult.ContinueWithoutRestore)
+                    if (result == DriveSelectionResult.Cancel)
                     {
                         // Choosing to go on without a drive set means plain setup; with a drive
                         // set, the user must first confirm overwriting all listed backup disks.
@@ -1112,7 +1107,7 @@ public sealed partial class D000Page : Page
             view.Execute(null);
 
             dynamic record = view.Fetch();
-            if (record != null && record.StringData(1) is string versionString)
+            if ((object)record != null && record.StringData(1) is string versionString)
             {
                 if (Version.TryParse(versionString, out Version version))
                 {

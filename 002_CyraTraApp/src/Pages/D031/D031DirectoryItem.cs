@@ -109,13 +109,13 @@ namespace CyraTra.App.Pages.D031
             // A value not listed here leaves backupType at its default.
             switch (dir.BackupType)
             {
-                case Directory.Types.BackupType.Excluded:
+                case Directory.Types.BackupType.Not:
                     backupType = PriorityType.Excluded;
                     break;
-                case Directory.Types.BackupType.Auto:
+                case Directory.Types.BackupType.Optional:
                     backupType = PriorityType.Auto;
                     break;
-                case Directory.Types.BackupType.Highest:
+                case Directory.Types.BackupType.Must:
                     backupType = PriorityType.Highest;
                     break;
             }
@@ -158,13 +158,13 @@ namespace CyraTra.App.Pages.D031
             switch (BackupType)
             {
                 case PriorityType.Auto:
-                    entity.BackupType = Directory.Types.BackupType.Auto;
+                    entity.BackupType = Directory.Types.BackupType.Optional;
                     break;
                 case PriorityType.Highest:
-                    entity.BackupType = Directory.Types.BackupType.Highest;
+                    entity.BackupType = Directory.Types.BackupType.Must;
                     break;
                 case PriorityType.Excluded:
-                    entity.BackupType = Directory.Types.BackupType.Excluded;
+                    entity.BackupType = Directory.Types.BackupType.Not;
                     break;
             }
             entity.DeleteFlag = !IsNotDeleted;

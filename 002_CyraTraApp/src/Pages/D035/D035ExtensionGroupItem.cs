@@ -43,13 +43,13 @@ public partial class D035ExtensionGroupItem : ObservableObject, IFileRuleItem, I
     public void Reload()
     {
         CategoryName = rawData.Name;
-        IsNewestFirst = rawData.DatePriority == ExtensionGroup.Types.DatePriority.UpdateFirst;
+        IsNewestFirst = rawData.DatePriority == ExtensionGroup.Types.DatePriority.Desc;
         var extensionText = string.Empty;
         foreach (var extension in rawData.Extensions)
         {
             // Deleted and NoBackup extensions are hidden. The shown ones are joined with single
             // spaces, so with ".a", ".b" and a deleted ".c" the text is ".a .b".
-            if (!extension.DeleteFlag && extension.BackupFlag != ExtensionGroup.Types.Extension.Types.BackupFlag.NoBackup)
+            if (!extension.DeleteFlag && extension.BackupFlag != ExtensionGroup.Types.Extension.Types.BackupFlag.NotBackup)
             {
                 if (extensionText.Length > 0)
                 {
@@ -61,9 +61,9 @@ public partial class D035ExtensionGroupItem : ObservableObject, IFileRuleItem, I
             }
         }
         Extensions = extensionText;
-        IsActive = rawData.BackupFlag == ExtensionGroup.Types.BackupFlag.FollowedRule;
+        IsActive = rawData.BackupFlag == ExtensionGroup.Types.BackupFlag.Backup;
         // Only groups added by the user can be deleted. Reload sets this from Type.
-        Removable = rawData.Type == ExtensionGroup.Types.Type.GroupAddition;
+        Removable = rawData.Type == ExtensionGroup.Types.Type.User;
     }
 
     public ExtensionGroup GetRawData()
@@ -78,11 +78,11 @@ public partial class D035ExtensionGroupItem : ObservableObject, IFileRuleItem, I
 
     partial void OnIsNewestFirstChanged(bool value)
     {
-        rawData.DatePriority = value ? ExtensionGroup.Types.DatePriority.UpdateFirst : ExtensionGroup.Types.DatePriority.OldFirst;
+        rawData.DatePriority = value ? ExtensionGroup.Types.DatePriority.Desc : ExtensionGroup.Types.DatePriority.Asc;
     }
 
     partial void OnIsActiveChanged(bool value)
     {
-        rawData.BackupFlag = value ? ExtensionGroup.Types.BackupFlag.FollowedRule : ExtensionGroup.Types.BackupFlag.NoBackup;
+        rawData.BackupFlag = value ? ExtensionGroup.Types.BackupFlag.Backup : ExtensionGroup.Types.BackupFlag.NotBackup;
     }
 }

@@ -300,18 +300,18 @@ public partial class D035Model : ObservableObject, IDisposable
             {
                 // 優先度は保存時に設定する
                 Name = result.GroupName,
-                Category = ExtensionGroup_Category.Original,
-                DatePriority = ExtensionGroup_DatePriority.UpdateFirst,
-                BackupFlag = ExtensionGroup_BackupFlag.FollowedRule,
-                Type = ExtensionGroup_Type.GroupAddition,
+                Category = ExtensionGroup_Category.Other,
+                DatePriority = ExtensionGroup_DatePriority.Desc,
+                BackupFlag = ExtensionGroup_BackupFlag.Backup,
+                Type = ExtensionGroup_Type.User,
                 DeleteFlag = false
             };
             var newExtension = new AS031003Request.Types.ExtensionGroup.Types.Extension()
             {
                 // 「#」は「?#」に置換して保存する（表示する際は置換前にもどす）
                 Name = result.ExtensionName.Replace("#","?#"),
-                BackupFlag = Extension_Group_BackupFlag.FollowedRule,
-                Type = Extension_Group_Type.ExtensionGroupAddition,
+                BackupFlag = Extension_Group_BackupFlag.Backup,
+                Type = Extension_Group_Type.User,
                 DeleteFlag = false,
             };
             newGroup.Extensions.Add(newExtension);

@@ -8,9 +8,6 @@ using Microsoft.UI.Xaml.Navigation;
 using CyraTra.App.Configs;
 using CyraTra.App.Helpers;
 using CyraTra.App.Pages.D041;
-using CyraTra.App.Resources;
-using CyraTra.Common.Constants;
-using CyraTra.Common.Extensions;
 using CyraTra.Common.Network;
 using CyraTra.Common.Network.Message;
 using System;
@@ -24,7 +21,7 @@ namespace CyraTra.App.Pages.D061;
 
 public partial class D061Model : ObservableObject
 {
-    private readonly RpcChannel _channel = new(Constant.PIPE_SB_APP2SERVICE);
+    private readonly RpcChannel _channel = new(KnownPipe.App2Service);
 
     [ObservableProperty]
     private ObservableCollection<D061HistoryItem> histories = new();
@@ -81,7 +78,7 @@ public partial class D061Model : ObservableObject
         //初期化確認
         try
         {
-            using var channel = new RpcChannel(Constant.PIPE_SB_APP2SERVICE);
+            using var channel = new RpcChannel(KnownPipe.App2Service);
             var client = channel.CreateClient<App2Service.App2ServiceClient>();
             var request = new AS000000Request();
 

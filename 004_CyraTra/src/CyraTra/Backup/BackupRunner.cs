@@ -127,7 +127,8 @@ namespace CyraTra.Backup
                     string source;
                     try
                     {
-                        source = dir.DirectoryType == Dir.DirectoryTypeEnum.Other ? dir.OriginalPath!
+                        // A directory of type Other keeps its path relative to the backed-up volume ("\\data" on "C:").
+                        source = dir.DirectoryType == Dir.DirectoryTypeEnum.Other ? (info.OriginalVolumn ?? "").TrimEnd('\\', '/') + dir.OriginalPath
                             : Path.Combine(folders.GetSpecialFolderPaths(info.OwnerSid!)[dir.DirectoryType!.Value], (dir.OriginalPath ?? "").TrimStart('\\', '/'));
                     }
                     catch (Exception e)

@@ -115,9 +115,9 @@ namespace CyraTra.App.Pages.D000.Helpers
                 var inputResult = await CyraTra.AppUI.D025.UI_D025.ShowAsync(
                     xamlRoot,
                     ConstValue.SecurityQuestions,
-                    securityQuestionText: targetVolumn.BackupSecurityQuestion);
+                    initialSecurityQuestion: targetVolumn.BackupSecurityQuestion);
 
-                if (!inputResult.Valid)
+                if (!inputResult.Success)
                 {
                     return BackupAuthResult.InputCanceled;
                 }

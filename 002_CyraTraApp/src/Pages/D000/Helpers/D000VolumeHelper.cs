@@ -29,7 +29,7 @@ internal static class D000VolumeHelper
 
     internal static List<AppUI.Services.SelectableDriveInfo> CreateSelectableDriveInfos(
         IEnumerable<AS000001Response.Types.Volumn> volumns,
-        bool isRestore)
+        bool isRestore = false)
     {
         var items = new List<AppUI.Services.SelectableDriveInfo>();
         foreach (var volumn in volumns)

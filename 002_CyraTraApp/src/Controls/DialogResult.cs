@@ -1,4 +1,4 @@
-namespace CyraTra.App.Pages.Dialogs;
+namespace CyraTra.App.Controls;
 
 /// <summary>
 /// CustomModalDialog をどのボタンで閉じたか (None は閉じるボタンや Esc)。

@@ -1,0 +1,37 @@
+using Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Navigation;
+using CyraTra.App.Pages.D035;
+using CyraTra.Common.Network.Message;
+
+namespace CyraTra.App.Pages.D031;
+
+/// <summary>
+/// バックアップ設定。ページは残しておき (NavigationCacheMode)、ファイルの種類 (D035) から戻った時は今の編集を続ける。
+/// </summary>
+public sealed partial class D031Page : Page
+{
+    public D031Model Model { get; }
+
+    public D031Page()
+    {
+        this.InitializeComponent();
+        Model = new D031Model(this);
+    }
+
+    protected override async void OnNavigatedTo(NavigationEventArgs e)
+    {
+        base.OnNavigatedTo(e);
+        if (e.SourcePageType == typeof(D035Page))
+        {
+            return;
+        }
+        if (e.Parameter is AS031003Request setup)
+        {
+            Model.LoadFromSetup(setup, e.SourcePageType);
+        }
+        else
+        {
+            await Model.LoadFromServiceAsync();
+        }
+    }
+}
