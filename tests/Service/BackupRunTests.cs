@@ -15,12 +15,14 @@ public class BackupRunTests : IClassFixture<RunningService>
     public BackupRunTests(RunningService service) => client = service.Client;
 
     /// <summary>Saves settings for a target volume in tmp: the given source folders (must), one group backing up .txt.</summary>
-    string Setup(TempFolder tmp, params string[] sources)
+    string Setup(TempFolder tmp, params string[] sources) => Setup(tmp, 0, sources);
+
+    string Setup(TempFolder tmp, long maxSize, params string[] sources)
     {
         string volume = Path.Combine(tmp.Path, "vol");
         System.IO.Directory.CreateDirectory(volume);
         // Folders of type Other are relative to the backed-up volume; the empty volume makes these absolute paths that.
-        var req = new AS031003Request { TargetVolumn = volume, OriginalVolumn = "", UserSid = "S-1", UserGuid = "g", Password = "pw" };
+        var req = new AS031003Request { TargetVolumn = volume, OriginalVolumn = "", UserSid = "S-1", UserGuid = "g", Password = "pw", BackupMaxSize = maxSize };
         foreach (var source in sources)
             req.Directories.Add(new AS031003Request.Types.Directory { Name = source, DirectoryType = AS031003Request.Types.Directory.Types.DirectoryType.Other, BackupType = AS031003Request.Types.Directory.Types.BackupType.Must });
         var group = new AS031003Request.Types.ExtensionGroup { Name = "docs", Priority = 1, BackupFlag = AS031003Request.Types.ExtensionGroup.Types.BackupFlag.Backup, Category = AS031003Request.Types.ExtensionGroup.Types.Category.Document };
@@ -91,5 +93,23 @@ public class BackupRunTests : IClassFixture<RunningService>
         Assert.Equal(new[] { Status.Backuping, Status.BackupStopping, Status.Idle }, statuses);
         Assert.True(System.IO.Directory.EnumerateFiles(root, "*.txt", SearchOption.AllDirectories).Count() < 300);
         Assert.Equal("バックアップを中止しました。", client.AS061001(new AS061001Request()).Histories.First().Message);
+    }
+
+    [Fact]
+    public async Task Start_FileOverTheSizeLimit_IsExcludedNotCopied()
+    {
+        using var tmp = new TempFolder();
+        string docs = Path.Combine(tmp.Path, "docs");
+        System.IO.Directory.CreateDirectory(docs);
+        File.WriteAllText(Path.Combine(docs, "small.txt"), "12345");
+        File.WriteAllText(Path.Combine(docs, "large.txt"), new string('x', 100));
+        Setup(tmp, 50, docs);
+
+        Assert.Equal(Status.Idle, (await RunUntilEnded(AS041001Request.Types.Operation.Start)).Last());
+
+        var state = client.AS041002(new AS041002Request());
+        Assert.Equal((5L, 50L), (state.BackupFileSize, state.BackupMaxSize));
+        Assert.Equal("small.txt", Assert.Single(state.Directories.Single().CompleteFiles).Name);
+        Assert.Equal("large.txt", Assert.Single(state.ExcludeFiles).Name);
     }
 }
