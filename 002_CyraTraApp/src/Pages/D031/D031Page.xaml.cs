@@ -21,13 +21,15 @@ public sealed partial class D031Page : Page
     protected override async void OnNavigatedTo(NavigationEventArgs e)
     {
         base.OnNavigatedTo(e);
-        if (e.SourcePageType == typeof(D035Page))
+        // The page kept by NavigationCacheMode goes on with its edit when the file types (D035) hand back.
+        var from = Frame.BackStack.LastOrDefault()?.SourcePageType;
+        if (from == typeof(D035Page))
         {
             return;
         }
         if (e.Parameter is AS031003Request setup)
         {
-            Model.LoadFromSetup(setup, e.SourcePageType);
+            Model.LoadFromSetup(setup, from);
         }
         else
         {

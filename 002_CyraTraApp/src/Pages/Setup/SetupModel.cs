@@ -79,6 +79,8 @@ public abstract partial class SetupModel : ObservableObject, IDisposable
     protected void Return(AS031003Request edited)
     {
         settings = edited;
+        BackupDestDrive = edited.TargetVolumn;
+        BackupSourceDrive = edited.OriginalVolumn;
         if (!string.IsNullOrEmpty(edited.Password)) Password = edited.Password;
         ShowSettings();
     }
