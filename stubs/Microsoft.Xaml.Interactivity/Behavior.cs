@@ -2,6 +2,7 @@
 // the app uses. A behavior attaches to an element listed under Interaction.Behaviors in XAML and
 // gets OnAttached / OnDetaching with AssociatedObject set.
 using Microsoft.UI.Xaml;
+using Windows.Foundation.Collections;
 
 namespace Microsoft.Xaml.Interactivity;
 
@@ -46,6 +47,11 @@ public static class Interaction
         if (obj.GetValue(BehaviorsProperty) is not BehaviorCollection behaviors)
         {
             behaviors = new BehaviorCollection();
+            // XAML adds the behaviors to this collection after it is set, so each one attaches as it comes in.
+            behaviors.VectorChanged += (sender, e) =>
+            {
+                if (e.CollectionChange == CollectionChange.ItemInserted && sender[(int)e.Index] is Behavior behavior) behavior.Attach(obj);
+            };
             obj.SetValue(BehaviorsProperty, behaviors);
         }
         return behaviors;
