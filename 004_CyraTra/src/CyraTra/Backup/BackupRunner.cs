@@ -1,8 +1,7 @@
 using System.IO.Hashing;
 using CyraTra.Common.DB.Backup;
-using CyraTra.Common.DB.Service;
+using CyraTra.Service;
 using CyraTra.Common.Vss;
-using CyraTra.Restore.Managers;
 using CyraTra.Restore.Services;
 using Status = CyraTra.Common.Network.Message.TS001001Response.Types.Status;
 using Dir = CyraTra.Common.DB.Backup.Directory;
@@ -77,7 +76,7 @@ namespace CyraTra.Backup
             long type = History.TypeEnum.Info;
             try
             {
-                string? target = new ServiceManager(new ServiceDatabase(AppContext.BaseDirectory)).GetBackupConfig().TargetVolumn;
+                string? target = App2ServiceImpl.GetConfig().TargetVolumn;
                 if (string.IsNullOrEmpty(target)) throw new DirectoryNotFoundException("バックアップ先が設定されていません。");
                 RunPass(target, ct);
                 message = "バックアップが完了しました。";
@@ -95,15 +94,14 @@ namespace CyraTra.Backup
                 type = History.TypeEnum.Error;
                 SetStatus(Status.BackupError);
             }
-            new RestoreHistoryManager(new ServiceDatabase(AppContext.BaseDirectory)).InsertHistory(new History { Type = type, Message = message, RegistDate = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+            App2ServiceImpl.AddHistory(type, message);
             Notified?.Invoke(false, message);
         }
 
         private static void RunPass(string volume, CancellationToken ct)
         {
-            string root = volume.TrimEnd('\\') + BackupDatabase.RelativeBackupDatabasePath;
-            if (!System.IO.File.Exists(Path.Combine(root, BackupDatabase.DataSourceFileName))) throw new DirectoryNotFoundException("バックアップ先が見つかりません。");
-            using var mgr = new BackupDBManager(new BackupDatabase(root));
+            string root = App2ServiceImpl.BackupRoot(volume);
+            using var mgr = new BackupDBManager(App2ServiceImpl.OpenBackupDb(volume) ?? throw new DirectoryNotFoundException("バックアップ先が見つかりません。"));
             var info = mgr.GetBackupInfo();
             var groups = mgr.GetAllExtensionGroup().Where(g => g.DeleteFlag != ExtensionGroup.DeleteFlagEnum.Deleted && g.BackupFlag == ExtensionGroup.BackupFlagEnum.Backup).ToDictionary(g => g.Id!.Value);
             var extensions = mgr.GetAllExtension()

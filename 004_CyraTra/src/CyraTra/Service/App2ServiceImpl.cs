@@ -135,9 +135,13 @@ namespace CyraTra.Service
 
         public override Task<Empty> AS000003(AS000003Request request, ServerCallContext context)
         {
-            new RestoreHistoryManager(ServiceDb).InsertHistory(new History { Type = History.TypeEnum.Info, Message = request.Message, RegistDate = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
+            AddHistory(History.TypeEnum.Info, request.Message);
             return Task.FromResult(new Empty());
         }
+
+        /// <summary>t_history に一行 (今の時刻で)</summary>
+        internal static void AddHistory(long type, string message) =>
+            new RestoreHistoryManager(ServiceDb).InsertHistory(new History { Type = type, Message = message, RegistDate = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() });
 
         public override Task<Empty> AS000004(AS000004Request request, ServerCallContext context)
         {
