@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using System.Security.Principal;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Google.Protobuf;
@@ -144,10 +143,7 @@ public partial class D031Model : ObservableObject
             page.Frame.Navigate(returnPage, settings);
             return;
         }
-        using (var identity = WindowsIdentity.GetCurrent())
-        {
-            settings.UserSid = identity.User?.Value ?? string.Empty;
-        }
+        settings.UserSid = Setup.SetupModel.CurrentSid();
         settings.UserGuid = Util.AppInfoStore.GetGuid() ?? string.Empty;
         var result = await ServiceCallUiHelper.ExecuteAsync(channel, client => client.AS031003Async(settings).ResponseAsync, page.XamlRoot);
         if (result.IsSuccess && result.Response?.Result == AS031003Response.Types.Result.Ok && page.Frame.CanGoBack)

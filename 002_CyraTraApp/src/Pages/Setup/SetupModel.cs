@@ -129,7 +129,8 @@ public abstract partial class SetupModel : ObservableObject, IDisposable
         page.Frame.Navigate(typeof(D041Page));
     }
 
-    private static string CurrentSid()
+    /// <summary>このアプリを動かしている Windows ユーザーの SID</summary>
+    internal static string CurrentSid()
     {
         using var identity = WindowsIdentity.GetCurrent();
         return identity.User?.Value ?? string.Empty;
