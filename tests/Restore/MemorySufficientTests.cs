@@ -17,16 +17,12 @@ public class MemorySufficientTests
     }
 
     [Fact]
-    public async Task SpaceCheck_ClusterSizeNeedsKernel32_OffWindowsEndsAsErrorInHistory()
+    public async Task SpaceCheck_SmallRequestFits_OneOverTheFreeSpaceDoesNot()
     {
         using var vol = new BackupVolume();
-        long before = vol.LastHistoryId();
-        var resp = await new MemorySufficient().Execute(new MemorySufficientReq { TargetVolumn = vol.Volume, SavePath = vol.Volume, FileSizeList = new() { 1 } });
-        Assert.False(resp.IsMemorySufficient);
-        Assert.False(resp.IsDriveNoExist);
-        if (!OperatingSystem.IsWindows())
-        {
-            Assert.Contains(vol.HistoryMessagesSince(before), m => m.StartsWith("復元容量計算中にエラーが発生しました。"));
-        }
+        using var save = new TempFolder();
+        Task<bool> Fits(long size) => new MemorySufficient().Execute(new MemorySufficientReq { TargetVolumn = vol.Volume, SavePath = save.Path, FileSizeList = new() { size } }).ContinueWith(t => t.Result.IsMemorySufficient);
+        Assert.True(await Fits(1));
+        Assert.False(await Fits(new DriveInfo(save.Path).AvailableFreeSpace + 1));
     }
 }

@@ -102,7 +102,7 @@ public class App2ServiceTests : IClassFixture<RunningService>
         Assert.Equal(new[] { a, b }, ids.Order());
 
         var space = Client.AS052002(new AS052002Request { TargetVolumn = vol.Volume, SavePath = save.Path, FileIdList = { ids }, FileSizeList = { 8, 8 } });
-        Assert.False(space.IsDriveNoExist);
+        Assert.True(space.IsMemorySufficient);
 
         using (var restore = Client.AS053003())
         {
@@ -123,6 +123,48 @@ public class App2ServiceTests : IClassFixture<RunningService>
         var result = Client.AS053005(new AS053005Request { TargetVolumn = vol.Volume });
         Assert.True(result.IsGetDataSuccess);
         Assert.Equal((2L, 0L), (result.SuccessFileNum, result.FaileFileNum));
+    }
+
+    [Fact]
+    public async Task Restore_RetryWhileFileStaysLocked_PromptsAgain()
+    {
+        using var vol = new BackupVolume();
+        using var save = new TempFolder();
+        long a = vol.AddDesktopFile(vol.AddDesktop(), "a.txt", "backup a");
+        string target = Path.Combine(save.Path, "Desktop", "a.txt");
+        System.IO.Directory.CreateDirectory(Path.GetDirectoryName(target)!);
+        System.IO.File.WriteAllText(target, "mine");
+        using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+        using var restore = Client.AS053003(cancellationToken: cts.Token);
+        async Task<string> NextPrompt()
+        {
+            while (await restore.ResponseStream.MoveNext(cts.Token))
+                if (restore.ResponseStream.Current.IsWaitingForUser) return restore.ResponseStream.Current.LockedFilePath;
+            return "";
+        }
+        var retry = new AS053003Request { UserAction = AS053003Request.Types.UserAction.Retry };
+        using (new FileStream(target, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+        {
+            await restore.RequestStream.WriteAsync(new AS053003Request { TargetVolumn = vol.Volume, SavePath = save.Path, Mode = 2, FileIdList = { a } });
+            Assert.Equal(target, await NextPrompt());
+            await restore.RequestStream.WriteAsync(retry);
+            Assert.Equal(target, await NextPrompt());
+        }
+        await restore.RequestStream.WriteAsync(retry);
+        Assert.True((await restore.ResponseStream.ReadAllAsync(cts.Token).ToListAsync()).Last().IsSuccess);
+        Assert.Equal("backup a", System.IO.File.ReadAllText(target));
+    }
+
+    [Fact]
+    public void StartedByHand_EndsOnSigterm()
+    {
+        if (OperatingSystem.IsWindows()) return;
+        using var process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("dotnet", typeof(Program).Assembly.Location) { RedirectStandardOutput = true })!;
+        while (!(process.StandardOutput.ReadLine() ?? Program.ServiceName).StartsWith(Program.ServiceName)) { }
+        System.Diagnostics.Process.Start("kill", $"-TERM {process.Id}")!.WaitForExit();
+        bool exited = process.WaitForExit(10_000);
+        if (!exited) process.Kill();
+        Assert.True(exited);
     }
 
     [Fact]

@@ -33,14 +33,21 @@ public class BackupRunTests : IClassFixture<RunningService>
     }
 
     /// <summary>Sends the operation and returns the statuses TS001001 streams until the pass has ended.</summary>
-    async Task<List<Status>> RunUntilEnded(params AS041001Request.Types.Operation[] operations)
+    Task<List<Status>> RunUntilEnded(params AS041001Request.Types.Operation[] operations) => RunUntilEnded(() =>
+    {
+        foreach (var operation in operations)
+            Assert.Equal(AS041001Response.Types.Result.Ok, client.AS041001(new AS041001Request { Operation = operation }).Result);
+        return Task.CompletedTask;
+    });
+
+    /// <summary>Runs act and returns the statuses TS001001 streams until the pass has ended.</summary>
+    async Task<List<Status>> RunUntilEnded(Func<Task> act)
     {
         using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(60));
         using var stream = client.TS001001(new TS001001Request(), cancellationToken: cts.Token);
         Assert.True(await stream.ResponseStream.MoveNext(cts.Token));
         Assert.NotEqual(Status.Backuping, stream.ResponseStream.Current.Status);
-        foreach (var operation in operations)
-            Assert.Equal(AS041001Response.Types.Result.Ok, client.AS041001(new AS041001Request { Operation = operation }).Result);
+        await act();
         var seen = new List<Status>();
         while (seen.Count == 0 || seen[^1] is not (Status.Idle or Status.BackupError))
         {
@@ -93,6 +100,26 @@ public class BackupRunTests : IClassFixture<RunningService>
         Assert.Equal(new[] { Status.Backuping, Status.BackupStopping, Status.Idle }, statuses);
         Assert.True(System.IO.Directory.EnumerateFiles(root, "*.txt", SearchOption.AllDirectories).Count() < 300);
         Assert.Equal("バックアップを中止しました。", client.AS061001(new AS061001Request()).Histories.First().Message);
+    }
+
+    [Fact]
+    public async Task Restore_DuringPass_StopsIt()
+    {
+        using var tmp = new TempFolder();
+        string docs = Path.Combine(tmp.Path, "docs");
+        System.IO.Directory.CreateDirectory(docs);
+        for (int i = 0; i < 300; i++) File.WriteAllText(Path.Combine(docs, $"{i}.txt"), "x");
+        Setup(tmp, docs);
+
+        var statuses = await RunUntilEnded(async () =>
+        {
+            client.AS041001(new AS041001Request { Operation = AS041001Request.Types.Operation.Start });
+            using var restore = client.AS053003();
+            await restore.RequestStream.WriteAsync(new AS053003Request { TargetVolumn = Path.Combine(tmp.Path, "vol"), SavePath = tmp.Path });
+            await restore.ResponseStream.ReadAllAsync().ToListAsync();
+        });
+
+        Assert.Equal(new[] { Status.Backuping, Status.BackupStopping, Status.Idle }, statuses);
     }
 
     [Fact]

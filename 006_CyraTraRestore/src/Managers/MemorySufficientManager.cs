@@ -34,12 +34,24 @@ namespace CyraTra.Restore.Managers
         );
 
         /// <summary>
+        /// Windows 以外: libc の statvfs。結果の構造体は f_bsize (unsigned long) で始まる
+        /// </summary>
+        [DllImport("libc", EntryPoint = "statvfs", SetLastError = true)]
+        private static extern int StatVfs(string path, byte[] buf);
+
+        /// <summary>
         /// ルートフォルダパスからクラスタサイズを取得する
         /// </summary>
         /// <param name="rootPath">取得対象のパス</param>
         /// <returns></returns>
         public uint GetClusterSize(string rootPath)
         {
+            if (!OperatingSystem.IsWindows())
+            {
+                // f_bsize の下位 32 ビット (リトルエンディアン)。構造体より大きいバッファを渡す
+                var buf = new byte[256];
+                return StatVfs(rootPath, buf) == 0 ? BitConverter.ToUInt32(buf, 0) : 0;
+            }
             if (GetDiskFreeSpace(rootPath, out uint sectorsPerCluster, out uint bytesPerSector, out uint freeClusters, out uint totalClusters))
             {
                 // Example: 8 sectors per cluster × 512 bytes per sector = 4096. The product of two

@@ -1,3 +1,4 @@
+using CyraTra.Backup;
 using CyraTra.Common.Network.Message;
 using CyraTra.Restore.Managers;
 using CyraTra.Restore.Models.Request;
@@ -71,6 +72,7 @@ namespace CyraTra.Service
         {
             if (!await requestStream.MoveNext(context.CancellationToken)) return;
             var first = requestStream.Current;
+            BackupRunner.Instance.Stop(); // 復元中はバックアップを止める (D041 の確認で伝えた通り)
             using var state = new RestoreTaskState();
             using var cts = CancellationTokenSource.CreateLinkedTokenSource(context.CancellationToken);
             var req = new RestoreAndGetSameFileReq { TargetVolumn = first.TargetVolumn, FileIdList = first.FileIdList.ToList(), SavePath = first.SavePath, Mode = first.Mode, Sid = first.Sid };
@@ -87,7 +89,7 @@ namespace CyraTra.Service
                     return resp;
                 }
             }
-            await StreamUntilDone(run, () => Snapshot().ToString(), () => responseStream.WriteAsync(Snapshot()));
+            await StreamUntilDone(run, () => $"{Snapshot()} {state.UpdateId}", () => responseStream.WriteAsync(Snapshot()));
             // Kestrel reuses the stream once the call ends, so no read may stay pending.
             reading.Cancel();
             await reader;
@@ -127,7 +129,7 @@ namespace CyraTra.Service
                     return new AS053004Response { IsWaitingForUser = state.IsWaitingForUser, LockedFilePath = state.LockedFilePath ?? "" };
                 }
             }
-            await StreamUntilDone(run, () => Snapshot().ToString(), () => responseStream.WriteAsync(Snapshot()));
+            await StreamUntilDone(run, () => $"{Snapshot()} {state.UpdateId}", () => responseStream.WriteAsync(Snapshot()));
             // Kestrel reuses the stream once the call ends, so no read may stay pending.
             reading.Cancel();
             await reader;
@@ -146,7 +148,7 @@ namespace CyraTra.Service
             return resp;
         }
 
-        /// <summary>実行が終わるまで、状態 (key) が変わるたびに送る</summary>
+        /// <summary>実行が終わるまで、状態 (key: 送る内容と UpdateId) が変わるたびに送る</summary>
         private static async Task StreamUntilDone(Task run, Func<string> key, Func<Task> send)
         {
             string? sent = null;

@@ -8,6 +8,7 @@ using CyraTra.Common.DB.Backup;
 using CyraTra.Common.DB.Service;
 using CyraTra.Common.Network.Message;
 using CyraTra.Common.Util.DriveHelper;
+using CyraTra.Common.Util.VelneVan.Util;
 using CyraTra.Restore.Managers;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
@@ -70,9 +71,12 @@ namespace CyraTra.Service
                 InitFlag = string.IsNullOrEmpty(config.TargetVolumn) ? AS000001Response.Types.InitFlag.Not : AS000001Response.Types.InitFlag.Inited,
             };
             if (!string.IsNullOrEmpty(config.TargetVolumn)) resp.TargetVolumn = config.TargetVolumn;
-            foreach (var drive in AvailableVolumes())
+            // 物理ディスク: Windows では WMI の DeviceID、それ以外ではドライブ名
+            var disks = OperatingSystem.IsWindows() ? DriveUtil.GetPhysicalDriveList("").ToDictionary(d => d.DriveLetter, d => d.DeviceID) : new();
+            foreach (var drive in ReadyVolumes())
             {
-                var volumn = new AS000001Response.Types.Volumn { VolumnName = drive.Name.TrimEnd('\\'), Disk = drive.Name, VolumnLabel = drive.VolumeLabel };
+                string disk = disks.GetValueOrDefault(drive.Name) is { Length: > 0 } id ? id : drive.Name;
+                var volumn = new AS000001Response.Types.Volumn { VolumnName = drive.Name.TrimEnd('\\'), Disk = disk, VolumnLabel = drive.VolumeLabel };
                 try
                 {
                     if (DriveHelper.IsDriveReadOnly(drive.Name)) volumn.VolumnStatus = AS000001Response.Types.Volumn.Types.Status.Readonly;
@@ -102,9 +106,12 @@ namespace CyraTra.Service
             return Task.FromResult(resp);
         }
 
+        /// <summary>準備のできた固定・リムーバブルのドライブ (システムドライブも)</summary>
+        private static IEnumerable<DriveInfo> ReadyVolumes() =>
+            DriveInfo.GetDrives().Where(d => d.DriveType is DriveType.Fixed or DriveType.Removable && d.IsReady);
+
         /// <summary>バックアップ先にできるボリューム: 準備のできた固定・リムーバブルのドライブで、システムドライブ以外</summary>
-        private static IEnumerable<DriveInfo> AvailableVolumes() =>
-            DriveInfo.GetDrives().Where(d => d.DriveType is DriveType.Fixed or DriveType.Removable && d.IsReady && !DriveHelper.IsSystemDrive(d.Name));
+        private static IEnumerable<DriveInfo> AvailableVolumes() => ReadyVolumes().Where(d => !DriveHelper.IsSystemDrive(d.Name));
 
         public override Task<AS000002Response> AS000002(AS000002Request request, ServerCallContext context)
         {

@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using System.ServiceProcess;
 using CyraTra.Common.DB.Service;
 using CyraTra.Common.Network;
@@ -22,7 +23,7 @@ namespace CyraTra.Service
             var server = Start(KnownPipe.App2Service);
             var stopped = new TaskCompletionSource();
             Console.CancelKeyPress += (_, e) => { e.Cancel = true; stopped.TrySetResult(); };
-            AppDomain.CurrentDomain.ProcessExit += (_, _) => stopped.TrySetResult();
+            using var sigterm = PosixSignalRegistration.Create(PosixSignal.SIGTERM, c => { c.Cancel = true; stopped.TrySetResult(); });
             Console.WriteLine($"{ServiceName}: listening on {KnownPipe.App2Service}. Ctrl+C to stop.");
             await stopped.Task;
             await server.Stop();
