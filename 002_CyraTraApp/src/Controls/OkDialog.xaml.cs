@@ -63,9 +63,9 @@ public sealed partial class OkDialog : ContentDialog
     /// <returns></returns>
     public async Task<Result> ShowDialogAsync()
     {
-        // WinUI 3 needs XamlRoot set before ShowAsync. This throws if MainWindow or its Content is
-        // null.
-        XamlRoot = App.MainWindow!.Content.XamlRoot;
+        // WinUI 3 needs XamlRoot set before ShowAsync. A XamlRoot set by the caller (the
+        // SplashWindow's, while MainWindow is still null) is kept; otherwise MainWindow's is used.
+        XamlRoot ??= App.MainWindow!.Content.XamlRoot;
 
         // Follow the main window theme, and keep the default when its content is no
         // FrameworkElement.

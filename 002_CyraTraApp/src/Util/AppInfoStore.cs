@@ -1,9 +1,10 @@
+using CyraTra.App.Pages.Setup;
 using CyraTra.Common.DB.App;
 
 namespace CyraTra.App.Util;
 
 /// <summary>
-/// アプリのDBの t_app_info (1行): 同意した規約・プライバシーポリシーの版、ユーザーのGUID、GA4の同意。
+/// アプリのDBの t_app_info (ユーザーごとに1行、user_sid で引く): 同意した規約・プライバシーポリシーの版、ユーザーのGUID、GA4の同意。
 /// </summary>
 public static class AppInfoStore
 {
@@ -11,14 +12,15 @@ public static class AppInfoStore
     {
         using var conn = new AppDatabase(AppPaths.AppDbDirectory).CreateConnection();
         using var cmd = conn.CreateCommand();
-        cmd.CommandText = $"select * from {AppInfo.TableName} order by {AppInfo.Field.Id} limit 1";
+        cmd.CommandText = $"select * from {AppInfo.TableName} where {AppInfo.Field.UserSid} = @sid order by {AppInfo.Field.Id} limit 1";
+        cmd.Parameters.AddWithValue("@sid", SetupModel.CurrentSid());
         using var reader = cmd.ExecuteReader();
         return reader.Read() ? new AppInfo(reader) : null;
     }
 
     private static void Update(Action<AppInfo> change)
     {
-        var info = Read() ?? new AppInfo { Id = 1, Ga4Flag = AppInfo.Ga4FlagEnum.Disabled };
+        var info = Read() ?? new AppInfo { UserSid = SetupModel.CurrentSid(), Ga4Flag = AppInfo.Ga4FlagEnum.Disabled };
         change(info);
         using var conn = new AppDatabase(AppPaths.AppDbDirectory).CreateConnection();
         using var cmd = conn.CreateCommand();

@@ -12,9 +12,11 @@ using Windows.System;
 namespace CyraTra.App.Pages.D002 {
     public partial class D002Model : ObservableObject {
         [ObservableProperty]
+        [NotifyCanExecuteChangedFor(nameof(AgreeCommand))]
         /// <summary>ユーザー利用許諾契約書を開いたか</summary>
         private bool hasOpenedEula;
         [ObservableProperty]
+        [NotifyCanExecuteChangedFor(nameof(AgreeCommand))]
         /// <summary>プライバシーポリシーを開いたか</summary>
         private bool hasOpenedPrivacyPolicy;
         private const string EulaLaunchUrl = "https://www.vendor.example/product/cyratra/guide/eula.html";

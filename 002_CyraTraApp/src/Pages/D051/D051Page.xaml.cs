@@ -24,6 +24,9 @@ public sealed partial class D051Page : Page
         await Model.InitializeAsync(e.Parameter as D051Model.D051NavigationParam);
     }
 
+    /// <summary>x:Bind 用: タイルは読み込みが終わってから (IsAreaPrepareShow が false で) 有効</summary>
+    public bool Not(bool value) => !value;
+
     /// <summary>バックアップのあるドライブをメニューに並べる。選ぶと Model.SelectDriveCommand</summary>
     public void UpdateDriveMenu(RepeatedField<AS051001Response.Types.DiskInfo> disks, bool isFirstTimeEnterPage)
     {
