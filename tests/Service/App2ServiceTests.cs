@@ -82,6 +82,13 @@ public class App2ServiceTests : IClassFixture<RunningService>
         var group = Assert.Single(read.ExtensionGroups);
         Assert.Equal((fresh.ExtensionGroups[0].Name, fresh.ExtensionGroups[0].Extensions.Count), (group.Name, group.Extensions.Count));
         Assert.Equal(AS000000Response.Types.InitFlag.Inited, Client.AS000000(new AS000000Request()).InitFlag);
+
+        // A loaded group sent back with delete_flag (D031 after D035's reset) is deleted; a new one is added.
+        var reset = new AS031003Request { TargetVolumn = tmp.Path, UserSid = "S-1" };
+        reset.ExtensionGroups.Add(new AS031003Request.Types.ExtensionGroup { Id = group.Id, DeleteFlag = true });
+        reset.ExtensionGroups.Add(new AS031003Request.Types.ExtensionGroup { Name = "mine" });
+        Assert.Equal(AS031003Response.Types.Result.Ok, Client.AS031003(reset).Result);
+        Assert.Equal("mine", Assert.Single(Client.AS031001(new AS031001Request { TargetVolumn = tmp.Path }).ExtensionGroups).Name);
     }
 
     [Fact]

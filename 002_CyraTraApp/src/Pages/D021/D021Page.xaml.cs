@@ -23,6 +23,8 @@ public sealed partial class D021Page : Page
     {
         this.InitializeComponent();
         Model = new D021Model(this);
+        // D031 から Navigate で戻った時もこのページとモデルを使う (D031 以外へ出る時に止める)
+        this.NavigationCacheMode = NavigationCacheMode.Required;
     }
 
     #region 画面遷移
@@ -56,6 +58,7 @@ public sealed partial class D021Page : Page
         // D031画面へ遷移するときはモデルを破棄しない
         if (e.SourcePageType != typeof(CyraTra.App.Pages.D031.D031Page))
         {
+            this.NavigationCacheMode = NavigationCacheMode.Disabled;
             Model.Dispose();
         }
     }

@@ -23,6 +23,8 @@ public sealed partial class D022Page : Page
     {
         this.InitializeComponent();
         this.Model = new D022Model(this);
+        // D031 から Navigate で戻った時もこのページとモデルを使う (D031 以外へ出る時に止める)
+        this.NavigationCacheMode = NavigationCacheMode.Required;
     }
 
     /// <inheritdoc/>
@@ -60,6 +62,7 @@ public sealed partial class D022Page : Page
         if (e.SourcePageType != typeof(D031.D031Page))
         {
             // SourcePageType is the destination here; the model is kept only when going to D031.
+            this.NavigationCacheMode = NavigationCacheMode.Disabled;
             this.Model.Dispose();
         }
     }

@@ -23,7 +23,16 @@ public partial class D031Model : ObservableObject
     private readonly RpcChannel channel = new(KnownPipe.App2Service);
     private AS031003Request request = new();
     private readonly List<AS031003Request.Types.ExtensionGroup> extensionGroups = [];
+    /// <summary>読み込んだままのグループ (保存の時、編集で無くなったものを delete_flag 付きで送る)</summary>
+    private List<AS031003Request.Types.ExtensionGroup> loadedGroups = [];
     private Type? returnPage;
+    /// <summary>ホームなどから開いた時の、戻り先のページ</summary>
+    private Type? opener;
+    /// <summary>法人用か (D035 のリセットの既定): 初回設定ならその選択、それ以外は保存した利用形態</summary>
+    private bool isBusiness;
+
+    /// <summary>初回設定 (D021/D022) から: 途中の設定と、選んだ利用形態</summary>
+    public sealed record SetupParam(AS031003Request Settings, bool IsBusiness);
 
     public D031Model(D031Page page)
     {
@@ -36,17 +45,20 @@ public partial class D031Model : ObservableObject
     private ObservableCollection<D031DirectoryItem> directories = [];
 
     /// <summary>初回設定の途中の設定から。保存すると returnPage に持って戻る</summary>
-    public void LoadFromSetup(AS031003Request setup, Type? returnPage)
+    public void LoadFromSetup(SetupParam setup, Type? returnPage)
     {
         this.returnPage = returnPage;
-        Show(setup.Clone());
+        isBusiness = setup.IsBusiness;
+        Show(setup.Settings.Clone());
     }
 
     /// <summary>サービスに保存してある設定から (AS031001)</summary>
-    public async Task LoadFromServiceAsync()
+    public async Task LoadFromServiceAsync(Type? opener)
     {
         returnPage = null;
-        var usage = AppConfig.Instance.GetValue<UsageMode>() == "2" ? AS031001Request.Types.Usage.Business : AS031001Request.Types.Usage.Private;
+        this.opener = opener;
+        isBusiness = AppConfig.Instance.GetValue<UsageMode>() == "2";
+        var usage = isBusiness ? AS031001Request.Types.Usage.Business : AS031001Request.Types.Usage.Private;
         var result = await ServiceCallUiHelper.ExecuteAsync(channel, client => client.AS031001Async(new AS031001Request { Usage = usage }).ResponseAsync, page.XamlRoot);
         if (result.IsSuccess && result.Response is { } response)
         {
@@ -57,8 +69,16 @@ public partial class D031Model : ObservableObject
     private void Show(AS031003Request settings)
     {
         request = settings;
+        loadedGroups = settings.ExtensionGroups.Select(g => g.Clone()).ToList();
         extensionGroups.Clear();
-        extensionGroups.AddRange(settings.ExtensionGroups);
+        // 前の保存で削除の印を付けたもの (初回設定に戻した設定) は編集に出さない
+        foreach (var group in settings.ExtensionGroups.Where(g => !g.DeleteFlag))
+        {
+            var extensions = group.Extensions.Where(e => !e.DeleteFlag).ToList();
+            group.Extensions.Clear();
+            group.Extensions.AddRange(extensions);
+            extensionGroups.Add(group);
+        }
         Directories = new ObservableCollection<D031DirectoryItem>(
             settings.Directories.Where(d => !d.DeleteFlag).Select(d => new D031DirectoryItem(this, d, settings.OriginalVolumn)));
     }
@@ -116,7 +136,7 @@ public partial class D031Model : ObservableObject
         {
             ExtensionGroups = extensionGroups,
             TargetVolumn = request.TargetVolumn,
-            IsBusiness = AppConfig.Instance.GetValue<UsageMode>() == "2",
+            IsBusiness = isBusiness,
         });
     }
 
@@ -137,7 +157,8 @@ public partial class D031Model : ObservableObject
         settings.Directories.Clear();
         settings.Directories.AddRange(Directories.Select(d => d.ToRequestEntity()));
         settings.ExtensionGroups.Clear();
-        settings.ExtensionGroups.AddRange(extensionGroups);
+        settings.ExtensionGroups.AddRange(extensionGroups.Select(g => g.Clone()));
+        AddRemovedGroups(settings);
         if (returnPage != null)
         {
             page.Frame.Navigate(returnPage, settings);
@@ -146,7 +167,46 @@ public partial class D031Model : ObservableObject
         settings.UserSid = Setup.SetupModel.CurrentSid();
         settings.UserGuid = Util.AppInfoStore.GetGuid() ?? string.Empty;
         var result = await ServiceCallUiHelper.ExecuteAsync(channel, client => client.AS031003Async(settings).ResponseAsync, page.XamlRoot);
-        if (result.IsSuccess && result.Response?.Result == AS031003Response.Types.Result.Ok && page.Frame.CanGoBack)
+        if (result.IsSuccess && result.Response?.Result == AS031003Response.Types.Result.Ok)
+        {
+            ReturnToOpener();
+        }
+    }
+
+    /// <summary>
+    /// 読み込んだグループと拡張子のうち、編集 (D035 の削除やリセット) で無くなったものを delete_flag 付きで加える。
+    /// サービスは delete_flag の付いたものだけを消す。
+    /// </summary>
+    private void AddRemovedGroups(AS031003Request settings)
+    {
+        foreach (var loaded in loadedGroups.Where(g => g.HasId))
+        {
+            var kept = settings.ExtensionGroups.FirstOrDefault(g => g.HasId && g.Id == loaded.Id);
+            if (kept == null)
+            {
+                var removed = loaded.Clone();
+                removed.DeleteFlag = true;
+                settings.ExtensionGroups.Add(removed);
+                continue;
+            }
+            foreach (var extension in loaded.Extensions.Where(e => e.HasId && !kept.Extensions.Any(k => k.HasId && k.Id == e.Id)))
+            {
+                var removed = extension.Clone();
+                removed.DeleteFlag = true;
+                kept.Extensions.Add(removed);
+            }
+        }
+    }
+
+    /// <summary>開いたページへ戻る。D035 (ファイルの種類) は D031 へ Navigate で戻るので、その間の履歴は飛ばす</summary>
+    private void ReturnToOpener()
+    {
+        var backStack = page.Frame.BackStack;
+        while (backStack.Count > 1 && backStack[backStack.Count - 1].SourcePageType != opener)
+        {
+            backStack.RemoveAt(backStack.Count - 1);
+        }
+        if (page.Frame.CanGoBack)
         {
             page.Frame.GoBack();
         }
@@ -159,9 +219,9 @@ public partial class D031Model : ObservableObject
         {
             page.Frame.Navigate(returnPage, request);
         }
-        else if (page.Frame.CanGoBack)
+        else
         {
-            page.Frame.GoBack();
+            ReturnToOpener();
         }
     }
 }

@@ -1,7 +1,6 @@
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Navigation;
 using CyraTra.App.Pages.D035;
-using CyraTra.Common.Network.Message;
 
 namespace CyraTra.App.Pages.D031;
 
@@ -27,13 +26,13 @@ public sealed partial class D031Page : Page
         {
             return;
         }
-        if (e.Parameter is AS031003Request setup)
+        if (e.Parameter is D031Model.SetupParam setup)
         {
             Model.LoadFromSetup(setup, from);
         }
         else
         {
-            await Model.LoadFromServiceAsync();
+            await Model.LoadFromServiceAsync(from);
         }
     }
 }

@@ -57,8 +57,8 @@ public abstract partial class SetupModel : ObservableObject, IDisposable
     /// <summary>パスワードを決めてから秘密の質問</summary>
     public bool IsSecurityQuestionEnabled => !string.IsNullOrEmpty(Password);
 
-    /// <summary>パスワードがあり、質問を選んだなら答えもある</summary>
-    public bool IsStartBackupEnabled => !string.IsNullOrEmpty(Password) && (SelectedSecurityQuestion == null || !string.IsNullOrEmpty(SecurityAnswer));
+    /// <summary>パスワード、秘密の質問、その答えがそろっている (どれかが無いバックアップはサインインで守られない)</summary>
+    public bool IsStartBackupEnabled => !string.IsNullOrEmpty(Password) && !string.IsNullOrEmpty(SelectedSecurityQuestion) && !string.IsNullOrEmpty(SecurityAnswer);
 
     /// <summary>保存先のドライブの既定の設定を読む</summary>
     protected async Task LoadAsync(string? saveDriveLetter)
@@ -107,7 +107,7 @@ public abstract partial class SetupModel : ObservableObject, IDisposable
     {
         var edited = settings.Clone();
         edited.Password = Password;
-        page.Frame.Navigate(typeof(D031Page), edited);
+        page.Frame.Navigate(typeof(D031Page), new D031Model.SetupParam(edited, IsBusiness));
     }
 
     [RelayCommand]
