@@ -86,14 +86,20 @@ public class BackupRunTests : IClassFixture<RunningService>
         Assert.Equal("c.txt", Assert.Single(byPath[work].IncompleteFiles).Name);
     }
 
+    /// <summary>Settings whose pass copies 300 files: long enough to be stopped while it runs.</summary>
+    string SetupLongPass(TempFolder tmp)
+    {
+        string docs = Path.Combine(tmp.Path, "docs");
+        System.IO.Directory.CreateDirectory(docs);
+        for (int i = 0; i < 300; i++) File.WriteAllText(Path.Combine(docs, $"{i}.txt"), "x");
+        return Setup(tmp, docs);
+    }
+
     [Fact]
     public async Task Stop_DuringPass_StopsIt()
     {
         using var tmp = new TempFolder();
-        string docs = Path.Combine(tmp.Path, "docs");
-        System.IO.Directory.CreateDirectory(docs);
-        for (int i = 0; i < 300; i++) File.WriteAllText(Path.Combine(docs, $"{i}.txt"), "x");
-        string root = Setup(tmp, docs);
+        string root = SetupLongPass(tmp);
 
         var statuses = await RunUntilEnded(AS041001Request.Types.Operation.Start, AS041001Request.Types.Operation.Stop);
 
@@ -106,10 +112,7 @@ public class BackupRunTests : IClassFixture<RunningService>
     public async Task Restore_DuringPass_StopsIt()
     {
         using var tmp = new TempFolder();
-        string docs = Path.Combine(tmp.Path, "docs");
-        System.IO.Directory.CreateDirectory(docs);
-        for (int i = 0; i < 300; i++) File.WriteAllText(Path.Combine(docs, $"{i}.txt"), "x");
-        Setup(tmp, docs);
+        SetupLongPass(tmp);
 
         var statuses = await RunUntilEnded(async () =>
         {
