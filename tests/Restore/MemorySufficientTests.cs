@@ -17,12 +17,13 @@ public class MemorySufficientTests
     }
 
     [Fact]
-    public async Task SpaceCheck_SmallRequestFits_OneOverTheFreeSpaceDoesNot()
+    public async Task SpaceCheck_SmallRequestFits_ATerabyteOverTheFreeSpaceDoesNot()
     {
         using var vol = new BackupVolume();
         using var save = new TempFolder();
         Task<bool> Fits(long size) => new MemorySufficient().Execute(new MemorySufficientReq { TargetVolumn = vol.Volume, SavePath = save.Path, FileSizeList = new() { size } }).ContinueWith(t => t.Result.IsMemorySufficient);
         Assert.True(await Fits(1));
-        Assert.False(await Fits(new DriveInfo(save.Path).AvailableFreeSpace + 1));
+        // far over it: other processes on the disk may free some between the two reads
+        Assert.False(await Fits(new DriveInfo(save.Path).AvailableFreeSpace + (1L << 40)));
     }
 }
