@@ -40,6 +40,15 @@ public class App2ServiceTests : IClassFixture<RunningService>
     public App2ServiceTests(RunningService service) => this.service = service;
 
     [Fact]
+    public void StartChecks_SystemVolumeListedAsNormal_DocumentVersionsSentBack()
+    {
+        var resp = Client.AS000001(new AS000001Request { CallerType = AS000001Request.Types.CallerType.InitialSetup, EulaVersion = "3", PrivacyVersion = "5" });
+        string system = OperatingSystem.IsWindows() ? Path.GetPathRoot(Environment.SystemDirectory)!.TrimEnd('\\') : "/";
+        Assert.Equal(AS000001Response.Types.Volumn.Types.Status.Normal, resp.AvailableTargetVolumn.Single(v => v.VolumnName == system).VolumnStatus);
+        Assert.Equal(("3", "5"), (resp.EulaVersion, resp.PrivacyVersion));
+    }
+
+    [Fact]
     public void SignIn_RightPasswordOrAnswerPasses_WrongFails_OwnerOverwritten()
     {
         using var vol = new BackupVolume();
@@ -166,7 +175,10 @@ public class App2ServiceTests : IClassFixture<RunningService>
     public void StartedByHand_EndsOnSigterm()
     {
         if (OperatingSystem.IsWindows()) return;
-        using var process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("dotnet", typeof(Program).Assembly.Location) { RedirectStandardOutput = true })!;
+        using var tmp = new TempFolder();
+        var start = new System.Diagnostics.ProcessStartInfo("dotnet", typeof(Program).Assembly.Location) { RedirectStandardOutput = true };
+        start.Environment["TMPDIR"] = tmp.Path; // its own socket path, not the one of a service started by hand
+        using var process = System.Diagnostics.Process.Start(start)!;
         while (!(process.StandardOutput.ReadLine() ?? Program.ServiceName).StartsWith(Program.ServiceName)) { }
         System.Diagnostics.Process.Start("kill", $"-TERM {process.Id}")!.WaitForExit();
         bool exited = process.WaitForExit(10_000);

@@ -42,6 +42,15 @@ namespace CyraTra.Common.Util.DriveHelper
             IntPtr lpOverlapped); // 非同期I/Oやオーバーラップ処理に使う（不要なのでIntPtr.Zero）
 
         /// <summary>
+        /// Windows 以外: libc の statvfs。f_flag (unsigned long) は 64 ビットの Linux で 72 バイト目から
+        /// </summary>
+        [DllImport("libc", EntryPoint = "statvfs", SetLastError = true)]
+        private static extern int StatVfs(string path, byte[] buf);
+
+        // statvfs の f_flag: 読み取り専用でマウントされている
+        private const ulong ST_RDONLY = 1;
+
+        /// <summary>
         /// IOCTL_DISK_IS_WRITABLEを使って、ドライブが読み取り専用かどうかを確認する
         /// </summary>
         /// <param name="drivePath">確認したいドライブのパス（例: "E:"）</param>
@@ -52,6 +61,13 @@ namespace CyraTra.Common.Util.DriveHelper
             if (string.IsNullOrWhiteSpace(drivePath))
             {
                 throw new ArgumentNullException(nameof(drivePath));
+            }
+
+            if (!OperatingSystem.IsWindows())
+            {
+                // マウントの f_flag で判定する。構造体より大きいバッファを渡す
+                var buf = new byte[256];
+                return StatVfs(drivePath, buf) == 0 && (BitConverter.ToUInt64(buf, 72) & ST_RDONLY) != 0;
             }
 
             string root = Path.GetPathRoot(drivePath)?.TrimEnd('\\') ?? string.Empty;
