@@ -136,7 +136,7 @@ public partial class App : Application
         var instance = AppInstance.FindOrRegisterForKey(SingleInstanceRegistKey);
         // A toast click is reported to the service before redirection, so a click that starts a
         // second process is still recorded even though that process exits right after.
-        if (instance.GetActivatedEventArgs().Kind == ExtendedActivationKind.ToastNotification)
+        if (activationArgs.Kind == ExtendedActivationKind.ToastNotification)
         {
             await TryRecordTaskTrayToastClickAsync();
         }
