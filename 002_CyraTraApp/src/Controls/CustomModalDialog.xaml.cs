@@ -168,6 +168,7 @@ public sealed partial class CustomModalDialog : UserControl
         if (_popup != null)
         {
             _popup.IsOpen = false;
+            _popup.Child = null;
             
             if (_popup.XamlRoot != null)
             {
