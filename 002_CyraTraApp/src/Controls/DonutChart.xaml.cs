@@ -114,9 +114,9 @@ namespace CyraTra.App.Controls
                 // full slice of 1 becomes 359°, so the arc's start and end points never coincide.
                 double actualSweep = Math.Max(0, sweepDeg - gapDeg);
 
-                // Colors[i] limits the chart to eight slices. The inner radius grows by the
+                // Colors repeat after eight slices. The inner radius grows by the
                 // offset, so the ring runs from 115 to 150.
-                var path = CreateDonutSlice(center, outerR, innerR + _TriangleOffset, start + gapDeg / 2, actualSweep, Colors[i]);
+                var path = CreateDonutSlice(center, outerR, innerR + _TriangleOffset, start + gapDeg / 2, actualSweep, Colors[i % Colors.Count]);
                 ChartCanvas.Children.Add(path);
 
                 start += sweepDeg;
