@@ -66,12 +66,11 @@ internal static class ServiceCallUiHelper
         }
         catch (Exception exception) when (IsTransportException(exception))
         {
-            // The synchronous path cannot await, so the dialog is fired and forgotten and Exit is
-            // called right away. The notice may never appear before the app closes.
-            _ = ShowDialogAsync(exception, xamlRoot, option);
+            // The synchronous path cannot await, so the dialog is started without waiting and Exit
+            // is called once the notice has closed.
+            _ = ShowDialogThenExitAsync(exception, xamlRoot, option);
             // Non-transport exceptions are not caught and propagate to the caller. Transport
             // failures always end the app after the notice.
-            App.Current.Exit();
             return new ServiceCallResult<T>
             {
                 IsSuccess = false,
@@ -206,6 +205,25 @@ internal static class ServiceCallUiHelper
         ServiceCallUiOption? option)
     {
         await ShowDialogAsync(exception, xamlRoot, option);
+    }
+
+    private static async Task ShowDialogThenExitAsync(
+        Exception exception,
+        XamlRoot? xamlRoot,
+        ServiceCallUiOption? option)
+    {
+        try
+        {
+            await ShowDialogAsync(exception, xamlRoot, option);
+        }
+        finally
+        {
+            await RunOnUiThreadAsync(() =>
+            {
+                App.Current.Exit();
+                return Task.CompletedTask;
+            });
+        }
     }
 
     private static bool IsTransportException(Exception exception)
