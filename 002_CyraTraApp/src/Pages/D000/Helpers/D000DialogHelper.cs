@@ -326,7 +326,7 @@ public static partial class D000DialogHelper
     }
 
     /// <summary>
-    /// Primary and Secondary carry the same label. The caller treats Primary as retry and Secondary
+    /// Primary and Secondary carry distinct labels. The caller treats Primary as retry and Secondary
     /// as skipping this disk; Cancel, labelled "reconnect", makes it exit.
     /// </summary>
     public static async Task<ThreeChoiceDialog.Result> ShowRestoreLockedThreeChoiceDialog(XamlRoot xamlRoot, string driveLetter)
@@ -351,7 +351,7 @@ public static partial class D000DialogHelper
 「バックアップ先ディスク」の選択画面で、" + driveLetter + @"を選択すると、別のドライブが表示されるので、確認してください。",
                 })
             .WithSecondaryButtonText("別のバックアップ用ディスクで戻す")
-            .WithPrimaryButtonText("別のバックアップ用ディスクで戻す")
+            .WithPrimaryButtonText("再確認する")
             .WithCancelButtonText("バックアップ先ディスクを再接続");
 
         var result = await new DialogHost().ShowAsync<ThreeChoiceDialog.Result>(xamlRoot, requestInfo);
