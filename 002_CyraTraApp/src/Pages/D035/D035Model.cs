@@ -360,9 +360,12 @@ public partial class D035Model : ObservableObject, IDisposable
         int index = 0;
         // The list is compared by reference and there is no break, so the last match wins. If
         // nothing matches, index stays 0 and the first group is selected.
-        for (int i = 0; i < ExtensionGroups.Count; i++)
+        // D036 shows the groups without DeleteFlag in currentExtensionGroups' order.
+        var raw = (e as D035ExtensionGroupItem)?.GetRawData();
+        var liveGroups = currentExtensionGroups.Where(g => !g.DeleteFlag).ToList();
+        for (int i = 0; i < liveGroups.Count; i++)
         {
-            if (ExtensionGroups[i] == e)
+            if (ReferenceEquals(liveGroups[i], raw))
             {
                 index = i;
             }
