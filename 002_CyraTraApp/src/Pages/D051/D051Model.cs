@@ -260,11 +260,11 @@ namespace CyraTra.App.Pages.D051
                     return;
                 }
 
-                reply = callResult.Response;
+                var response = callResult.Response;
 
-                if (reply == null)
+                if (response == null)
                 {
-                    string message = reply == null || string.IsNullOrEmpty(reply.Message) ? "Unknown error" : reply.Message;
+                    string message = response == null || string.IsNullOrEmpty(response.Message) ? "Unknown error" : response.Message;
                     Trace.WriteLine($"Failed: {message}");
                     return;
                 }
@@ -278,9 +278,10 @@ namespace CyraTra.App.Pages.D051
                     string message = "";
                     bool showError = false;
 
-                    switch (reply.Result)
+                    switch (response.Result)
                     {
                         case AS051001Response.Types.Result.Success:
+                            reply = response;
                             ReplySuccess(nowSelectedDriveName, targetVolumn);
                             break;
 
@@ -294,7 +295,7 @@ namespace CyraTra.App.Pages.D051
                             // GetDriveInfoError shows a dialog only when the reply lists no backup
                             // disks. Otherwise it is silent, and the drive menu below is still
                             // refreshed from reply.BackupDisk.
-                            if (reply.BackupDisk.Count <= 0)
+                            if (response.BackupDisk.Count <= 0)
                             {
                                 title = "ドライブ確認";
                                 message = "復元できるドライブが見つかりません。\r\n外付けメディアなどを接続してからご利用ください。";
@@ -322,14 +323,17 @@ namespace CyraTra.App.Pages.D051
                     }
 
                     // 最後にドライブメニュー更新
-                    page.UpdateDriveMenu(reply.BackupDisk, isFirstTimeEnterPage);
+                    page.UpdateDriveMenu(response.BackupDisk, isFirstTimeEnterPage);
                 });
             }
             catch (Exception ex)
             {
                 Trace.WriteLine($"RPC Error: {ex.Message}");
             }
-            IsAreaPrepareShow = false;
+            finally
+            {
+                IsAreaPrepareShow = false;
+            }
         }
 
         [RelayCommand]
