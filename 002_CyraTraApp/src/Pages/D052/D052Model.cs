@@ -239,7 +239,7 @@ namespace CyraTra.App.Pages.D052
 
             // ★容量チェック処理
             AS052002Response _response = await CheckMemorySufficientAsync(
-                UserInputSavePath,
+                SelectedSaveMode == 1 ? UserInputSavePath : string.Empty,
                 _receivedData.Select(f => f.FileSize).ToList(),
                 _receivedData.Select(f => f.FileId).ToList(),
                 SelectedConflictMode,
@@ -317,7 +317,7 @@ namespace CyraTra.App.Pages.D052
                     var param = new D053NavigationParam
                     {
                         IsRestoreDedicated = _isRestoreDedicated,
-                        SavePath = UserInputSavePath,
+                        SavePath = SelectedSaveMode == 1 ? UserInputSavePath : string.Empty,
                         Mode = SelectedConflictMode,
                         Files = _receivedData.Select(f => f.FileId).ToList(),
                         SelectDrive = _receivedDrive,
