@@ -200,7 +200,10 @@ public partial class D071Model : ObservableObject
             System.Diagnostics.Trace.WriteLine("AS071002 failed: " + ex.GetType().Name + " / " + ex.Message);
             OperationHistoryEnabled = true;
         }
-        _loadingOperationHistory = false;
+        finally
+        {
+            _loadingOperationHistory = false;
+        }
     }
 
     private async Task SendOperationHistorySettingAsync(bool enabled)
