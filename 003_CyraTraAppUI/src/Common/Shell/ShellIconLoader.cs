@@ -270,6 +270,8 @@ public static class ShellIconLoader
         try
         {
             var cacheKey = GetCacheKey(path, isFolder, options, useSmallIcon);
+            if (!isFolder && CanHaveThumbnail(path))
+                cacheKey = path.ToLowerInvariant() + "||" + (useSmallIcon ? "S" : "L");
 
             // UI キャッシュに存在すれば即座に返す
             if (_uiImageCache.TryGetValue(cacheKey, out var cachedImage))
@@ -290,8 +292,8 @@ public static class ShellIconLoader
                     // サムネイル対応拡張子 (.jpg, .png 等) は IShellItemImageFactory を試す。
                     if (!isFolder && CanHaveThumbnail(path))
                     {
-                        // The result is stored under the request key, which for ordinary files is
-                        // the extension key shared by every file of that extension.
+                        // The result is stored under the request key, which for thumbnail files is
+                        // a key built from the file's own path.
                         finalImage = await GetThumbnailAsync(path, size, dispatcherQueue, cacheKey);
                     }
 
