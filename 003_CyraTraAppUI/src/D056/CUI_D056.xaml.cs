@@ -181,8 +181,15 @@ public sealed partial class CUI_D056 : ContentDialog
                                     Style = (Microsoft.UI.Xaml.Style)Application.Current.Resources["ConfirmButtonStyle"],
                                     Command = new RelayCommand(() =>
                                     {
-                                        FolderOperationService.Delete(item.Path);
-                                        node.Parent?.Children.Remove(node);
+                                        try
+                                        {
+                                            FolderOperationService.Delete(item.Path);
+                                            node.Parent?.Children.Remove(node);
+                                        }
+                                        catch
+                                        {
+                                            // 削除できなかった場合はノードを残す
+                                        }
                                         // confirmFlyout is assigned right after the flyout is
                                         // built and before it is shown, so it is set by the time
                                         // either button can be clicked.
@@ -966,10 +973,23 @@ public sealed partial class CUI_D056 : ContentDialog
         await _dq.EnqueueAsync(() =>
         {
             // Updated on the UI thread because the template binds to Name.
+            var oldPath = item.Path;
             item.Name = Path.GetFileName(newPath);
             item.Path = newPath;
+            UpdateDescendantPaths(_folderTreeView.RootNodes, oldPath, newPath);
             _viewModel.SelectedFolderPath = newPath;
         });
+    }
+
+    private static void UpdateDescendantPaths(IList<TreeViewNode> nodes, string oldPath, string newPath)
+    {
+        var prefix = oldPath.TrimEnd('\\') + "\\";
+        foreach (var n in nodes)
+        {
+            if (n.Content is FolderItem f && f.Path.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+                f.Path = newPath.TrimEnd('\\') + "\\" + f.Path.Substring(prefix.Length);
+            UpdateDescendantPaths(n.Children, oldPath, newPath);
+        }
     }
 
     private static string GetDownloadsFolder()
