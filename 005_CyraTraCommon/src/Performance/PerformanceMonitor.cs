@@ -24,12 +24,21 @@ public abstract class PerformanceMonitor
 
         history = new LinkedList<double>();
         locker = new object();
-        // The thread is created once here, so Start runs the same Thread object every time.
+        // The thread is created here; Start replaces it with a new one once it has been used.
         monitoringThread = new Thread(Monitoring);
     }
 
     public void Start()
     {
+        if (monitoringThread.ThreadState != System.Threading.ThreadState.Unstarted)
+        {
+            if (running)
+            {
+                return;
+            }
+            monitoringThread.Join();
+            monitoringThread = new Thread(Monitoring);
+        }
         running = true;
         monitoringThread.Start();
     }
@@ -75,6 +84,10 @@ public abstract class PerformanceMonitor
     {
         lock (locker)
         {
+            if (counter == null)
+            {
+                return;
+            }
             if (history.Count >= maxHistory)
             {
                 history.RemoveFirst();
