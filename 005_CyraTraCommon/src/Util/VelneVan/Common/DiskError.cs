@@ -35,7 +35,10 @@ namespace CyraTra.Common.Util.VelneVan.Common
 
         public bool IsAnyError()
         {
-            return SSDPercentageUsedError;
+            return HDDReallocatedSectorError || HDDReallocatedSectorAddError || HDDPowerOnHoursError ||
+                HDDCalibrationRetryAddError || HDDWriteCountError ||
+                SSDAvailableSpaceError || SSDPowerOnHoursError || SSDWriteCountError ||
+                SSDPercentageUsedError || SSDMediaandDataIntegrityError;
         }
         #endregion
     }
