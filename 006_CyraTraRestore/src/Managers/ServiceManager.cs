@@ -21,6 +21,7 @@ namespace CyraTra.Restore.Managers
         {
             using (var cmd = trans.Connection.CreateCommand())
             {
+                cmd.Transaction = trans;
                 cmd.CommandText += "select * from t_config";
                 using (var reader = ExecuteReader(cmd))
                 {
@@ -41,9 +42,9 @@ namespace CyraTra.Restore.Managers
         {
             using (var cmd = trans.Connection.CreateCommand())
             {
+                cmd.Transaction = trans;
                 cmd.CommandText += @"
 delete from t_restore_info;
-VACUUM;
 ";
                 cmd.ExecuteNonQuery();
             }
