@@ -111,7 +111,7 @@ namespace CyraTra.Restore.Services
                                         }
 
                                         bool isPasswordMatch = (backupInfo.Password ?? "") == (req.Password ?? "");
-                                        bool isSecurityQuestionMatch = (backupInfo.SecurityQuestion == req.Question) && (backupInfo.SecurityAnswer == req.Answer);
+                                        bool isSecurityQuestionMatch = !string.IsNullOrEmpty(backupInfo.SecurityQuestion) && !string.IsNullOrEmpty(backupInfo.SecurityAnswer) && (backupInfo.SecurityQuestion == req.Question) && (backupInfo.SecurityAnswer == req.Answer);
                                         if (!isPasswordMatch && !isSecurityQuestionMatch)
                                         {
                                             resultData.Result = GetRestoreFileListResp.ResultInfo.Wrong_Password;
