@@ -88,6 +88,8 @@ namespace CyraTra.Restore.Services
                         if (string.IsNullOrEmpty(config.TargetVolumn))
                         {
                             _RestHistory.AddLogToBuf(new RestoreHistoryItem(1, $"復元元ドライブ名が取得できませんでした。", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()));
+                            state.ErrorMessage = "復元元ドライブ名が取得できませんでした。";
+                            state.IsCompleted = true;
                             return;
                         }
                         backupVolumn = config.TargetVolumn;
@@ -172,6 +174,8 @@ namespace CyraTra.Restore.Services
                             {
                                 logger.Error($"復元情報が取得できませんでした。");
                                 _RestHistory.AddLogToBuf(new RestoreHistoryItem(1, $"復元情報が取得できませんでした。", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()));
+                                state.ErrorMessage = "復元情報が取得できませんでした。";
+                                state.IsCompleted = true;
                                 return;
                             }
                             // Only the root of the original volume is kept. For example, "D:\data"
@@ -272,12 +276,16 @@ namespace CyraTra.Restore.Services
                                             // its files still get paths built from empty strings.
                                             continue;
                                         }
+                                        else if (!specialFolderPaths.TryGetValue((long)item.Value.DirectoryType.Value, out var specialFolderPath))
+                                        {
+                                            // A DirectoryType that is not one of the six keys
+                                            // added by GetSpecialFolderPaths is left without
+                                            // paths in the same way.
+                                            continue;
+                                        }
                                         else
                                         {
-                                            // The indexer throws KeyNotFoundException for a
-                                            // DirectoryType that is not one of the six keys added
-                                            // by GetSpecialFolderPaths.
-                                            dummyRestoreDest = Path.Combine(specialFolderPaths[(long)item.Value.DirectoryType.Value] ?? "", (item.Value.OriginalPath ?? "").TrimStart(new[] { '\\', '/' }));
+                                            dummyRestoreDest = Path.Combine(specialFolderPath ?? "", (item.Value.OriginalPath ?? "").TrimStart(new[] { '\\', '/' }));
                                         }
                                     }
                                     else
@@ -401,7 +409,12 @@ namespace CyraTra.Restore.Services
                             foreach (var group in stateGroups)
                             {
                                 if (wasCancel) { break; }
-                                if (ComputerStatus()) { break; }
+                                if (ComputerStatus())
+                                {
+                                    wasCancel = true;
+                                    cancelErrMessage = "バッテリー残量が少ないため、復元をキャンセルしました。";
+                                    break;
+                                }
 
                                 var dirId = group.Key;
                                 var fileList = group.Value;
@@ -417,7 +430,12 @@ namespace CyraTra.Restore.Services
                                     foreach (var file in fileList)
                                     {
                                         if (wasCancel) { break; }
-                                        if (ComputerStatus()) { break; }
+                                        if (ComputerStatus())
+                                        {
+                                            wasCancel = true;
+                                            cancelErrMessage = "バッテリー残量が少ないため、復元をキャンセルしました。";
+                                            break;
+                                        }
 
                                         ct.ThrowIfCancellationRequested(); // キャンセルがリクエストされたかを確認
 
