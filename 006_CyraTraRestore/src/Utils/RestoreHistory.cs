@@ -88,14 +88,13 @@ namespace CyraTra.Restore.Utils
                     }
 
                     using var con = db.CreateConnection();
-                    SaveLogsToDB(con, null);
+                    return SaveLogsToDB(con, null);
                 }
             }
             catch (Exception)
             {
                 return false;
             }
-            return true;
         }
 
         public bool SaveLogsToDB(SqliteConnection conn, List<RestoreHistoryItem>? logs = null)
