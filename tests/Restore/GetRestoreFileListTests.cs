@@ -14,7 +14,7 @@ public class GetRestoreFileListTests
         { TargetVolumn = vol.Volume, Password = password, IsDontUsePassword = false, Question = question, Answer = answer });
 
     [Fact]
-    public async Task FileList_WithPassword_WithSecurityAnswer_AndWrongPassword()
+    public async Task FileList_WithPassword_WithSecurityAnswer_AndWrongPassword_WithNoQuestionSet()
     {
         using var vol = new BackupVolume();
         long desktop = vol.AddDirectory(Dir.DirectoryTypeEnum.Desktop, "C:\\Users\\u\\Desktop");
@@ -36,5 +36,8 @@ public class GetRestoreFileListTests
         Assert.Equal(GetRestoreFileListResp.ResultCode.PasswordIncorrect, wrong.Result);
         Assert.Empty(wrong.Folder);
         Assert.Contains(vol.HistoryMessagesSince(before), m => m.Contains("パスワード"));
+
+        using var noQuestion = new BackupVolume(question: "", answer: "");
+        Assert.Equal(GetRestoreFileListResp.ResultCode.PasswordIncorrect, (await List(noQuestion, "bad")).Result);
     }
 }
