@@ -270,7 +270,7 @@ namespace CyraTra.App.Pages.D051
                 }
 
                 // The result handling is only queued on the UI thread. LoadFolders does not wait
-                // for it, so line 319 can clear IsAreaPrepareShow before ReplySuccess has rebuilt
+                // for it, so the finally below can clear IsAreaPrepareShow before ReplySuccess has rebuilt
                 // the tiles or an error dialog has shown.
                 page.DispatcherQueue.TryEnqueue(async () =>
                 {
@@ -492,20 +492,16 @@ namespace CyraTra.App.Pages.D051
 
                 if (result == DialogResult.Primary)
                 {
-                    // The local names are crossed, but the LoadFolders argument positions put
-                    // content.Password into the password parameter and content.Answer into the
-                    // answer parameter. Keep the call order and these assignments together when
-                    // renaming.
-                    string answer = content.Password;
+                    string password = content.Password;
                     string question = content.SelectedQuestion ?? string.Empty;
                     //データはセットされていないので空が来ることあり
-                    string password = content.Answer ?? string.Empty;
+                    string answer = content.Answer ?? string.Empty;
 
                     SelectedDrivePath = simpleName;
                     diskDispName = typeName + "(" + simpleName + ")";
 
                     // LoadFoldersを呼び出してUIを更新
-                    await LoadFolders(SelectedDrivePath, answer, question, password, diskDispName, isDontUsePassword: false, false);
+                    await LoadFolders(SelectedDrivePath, password, question, answer, diskDispName, isDontUsePassword: false, false);
                 }
             }
         }
