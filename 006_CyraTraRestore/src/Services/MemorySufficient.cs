@@ -104,7 +104,7 @@ namespace CyraTra.Restore.Services
             }
 
             // Pathを作成
-            string backupRootPATH = sourceVolumnPATH + "\\.B3CD3740.61478FC8D1E18";
+            string backupRootPATH = sourceVolumnPATH + BackupDatabase.RelativeBackupDatabasePath;
 
             // A missing backup root folder sets IsDriveNoExist. The method then returns before the
             // backup database is opened.
@@ -417,7 +417,7 @@ namespace CyraTra.Restore.Services
 
             // Backup copies live under the backup root, grouped by folder type and then by their
             // stored real paths.
-            return Path.Combine(backupVolumn + "\\.B3CD3740.61478FC8D1E18", dirTypeStr, dirPath, fileName);
+            return Path.Combine(backupVolumn + BackupDatabase.RelativeBackupDatabasePath, dirTypeStr, dirPath, fileName);
         }
 
         private static string BuildRestoreToPath(string savePath, string sourceRootPath, bool isCustomSavePath, CyraTra.Common.DB.Backup.Directory directory, CyraTra.Common.DB.Backup.File file, Dictionary<long, string>? specialFolders)

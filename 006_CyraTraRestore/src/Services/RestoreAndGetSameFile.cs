@@ -111,7 +111,7 @@ namespace CyraTra.Restore.Services
                         state.IsCompleted = true;
                         return;
                     }
-                    var BKDBPath = backupVolumn + "\\" + ".B3CD3740.61478FC8D1E18";
+                    var BKDBPath = backupVolumn + BackupDatabase.RelativeBackupDatabasePath;
 
                     logger.Debug($"BKDBPath: {BKDBPath}");
 
@@ -259,7 +259,7 @@ namespace CyraTra.Restore.Services
                                     string pathFromDb = (item.Value.RealPath ?? "").TrimStart(new[] { '\\', '/' });
                                     string pathToDb = (item.Value.OriginalPath ?? "").TrimStart(new[] { '\\', '/' });
 
-                                    string dummyRestoreSource = Path.Combine(backupVolumn + "\\" + ".B3CD3740.61478FC8D1E18", typePath, pathFromDb);
+                                    string dummyRestoreSource = Path.Combine(backupVolumn + BackupDatabase.RelativeBackupDatabasePath, typePath, pathFromDb);
 
                                     string dummyRestoreDest = "";
                                     if (string.IsNullOrEmpty(targetPath))
