@@ -1,516 +1,477 @@
-using Microsoft.UI.Xaml;
-using Microsoft.UI.Xaml.Controls;
-using Microsoft.UI.Xaml.Documents;
-using Microsoft.UI.Xaml.Media;
 using CyraTra.App.Controls;
-using CyraTra.App.Helpers;
-using CyraTra.App.Styles;
 using CyraTra.AppUI.D026;
-using CyraTra.AppUI.Services;
+using System.Threading.Tasks;
 
-namespace CyraTra.App.Pages.D000.Helpers;
-
-using static D000Constants;
-using static D000Constants.MediaConnect;
-using static D000Constants.RestoreTargetFlowDialogKey;
-
-/// <summary>
-/// 起動画面ダイアログの表示を扱う補助クラス。
-/// </summary>
-public static partial class D000DialogHelper
+namespace CyraTra.App.Pages.D000.Helpers
 {
-    public static async Task<ConfirmDialog.Result> ShowNotInitialAndNoBackupDriveDialog(XamlRoot xamlRoot)
+    /// <summary>
+    /// Builds and shows the startup dialogs about drives, the service and errors; each call creates
+    /// a fresh dialog bound to the given XamlRoot.
+    /// </summary>
+    internal static class D000DialogHelper
     {
-        var items = new[]
+        /// <summary>
+        /// A null argument keeps the dialog's own default text, so callers pass only the labels
+        /// they want to change.
+        /// </summary>
+        private static OkDialog CreateOkDialog(
+            Microsoft.UI.Xaml.XamlRoot xamlRoot,
+            string? title = null,
+            string? message = null,
+            string? okButtonText = null)
         {
-            new DetailItem("アプリの復元保存先はバックアップ用ディスクに自動的に指定されます。"),
-            new DetailItem("リストア時に自動で指定された場所からディスク内のデータ復元を行います。"),
-            new DetailItem("【注意】データの復元の場合、指定された保存先の別のデータがすべて上書きされます。"),
-            new DetailItem("登録手順の詳細は、アプリのヘルプにある" + CommonConstants.ManualFileName + "を参照してください"),
-        };
+            var dialog = new OkDialog
+            {
+                XamlRoot = xamlRoot,
+            };
+            dialog.TitleText = title ?? dialog.TitleText;
+            dialog.MessageText = message ?? dialog.MessageText;
+            dialog.OkButtonText = okButtonText ?? dialog.OkButtonText;
+            return dialog;
+        }
 
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    Title = "バックアップ用ディスクが登録されていません。",
-                    Details = items,
-                })
-            .WithPrimaryButtonText("OK")
-            .WithCancelButtonText("終了");
-
-        var result = await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
-
-        return result;
-    }
-
-    public static async Task<ConfirmDialog.Result> ShowRestoreSingleBackupConfirmDialog(XamlRoot xamlRoot, string driveLetter)
-    {
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    Title = $"データ復元用のバックアップ用ディスク{driveLetter}を認識しました。",
-                })
-            .WithPrimaryButtonText("OK")
-            .WithCancelButtonText("終了");
-
-        var result = await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
-
-        return result;
-    }
-
-    public static async Task<ConfirmDialog.Result> ShowGetAnotherSSDAndStartBackupDialog(XamlRoot xamlRoot)
-    {
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    Title = "データ復元できるバックアップ用ディスクが見つからないため、再起動をお願いします！",
-                })
-            .WithPrimaryButtonText("OK");
-
-        var result = await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
-
-        return result;
-    }
-
-    public static async Task<ThreeChoiceDialog.Result> ShowRestoreOrSetupDialog_3buttons(XamlRoot xamlRoot, string driveLetter)
-    {
-        var requestInfo = new DialogRequestBuilder<ThreeChoiceDialog>(
-                new DialogSpec
-                {
-                    Title = $"ディスク{driveLetter}にアプリ戻しに必要な「足跡」が見つかりました！",
-                    Description = "DRANOVIO CyraTraをご利用になった時に本ディスクへ記録したバックアップの履歴と「足跡」を参照して、エンジニア設定やアプリ戻しが合理化できます。アプリ戻しの場合は、メール等の別経路で復元用のパスワードを事前に入手してから実施してください。",
-                })
-            .WithSecondaryButtonText("このディスクでアプリ戻しを行う")
-            .WithPrimaryButtonText("「足跡」を使用せずにアプリをインストール")
-            .WithCancelButtonText("ドライブを再接続する");
-
-        var result = await new DialogHost().ShowAsync<ThreeChoiceDialog.Result>(xamlRoot, requestInfo);
-        return result;
-    }
-
-    /// <summary>
-    /// Error dialog for a drive whose connection could not be confirmed, with recheck and quit
-    /// buttons.
-    /// </summary>
-    public static async Task<ErrorDialogResult> ShowRestoreBrokenErrorDialog(XamlRoot xamlRoot, string driveLetter)
-    {
-        var requestInfo = new DialogRequestBuilder<ErrorDialog>(
-                new DialogSpec
-                {
-                    Title = $"{driveLetter}の接続を確認できませんでした",
-                })
-            .WithTryAgainButtonText("再確認する")
-            .WithCancelButtonText("終了する");
-
-        var result = await new DialogHost().ShowAsync<ErrorDialogResult>(xamlRoot, requestInfo);
-
-        return result;
-    }
-
-    /// <summary>
-    /// Only an OK button; the result is discarded because the caller always quits.
-    /// </summary>
-    public static async Task ShowMultipleUserErrorDialog(XamlRoot xamlRoot)
-    {
-        var requestInfo = new DialogRequestBuilder<ErrorDialog>(
-                new DialogSpec
-                {
-                    Title = "エラー",
-                    Details = new[]
-                    {
-                        new DetailItem("このアプリで別のWindowsのユーザーが利用中です。"),
-                    }
-                })
-            .WithOkButtonText("OK");
-
-        await new DialogHost().ShowAsync<ErrorDialog.ResultCode>(xamlRoot, requestInfo);
-    }
-
-    /// <summary>
-    /// Cancel or a failed installer run makes the caller show ShowErrorNoInstalledService and quit.
-    /// </summary>
-    public static async Task<ConfirmDialog.Result> ShowShouldInstallServiceDialog(XamlRoot xamlRoot)
-    {
-        var items = new[]
+        private static ConfirmDialog CreateConfirmDialog(
+            Microsoft.UI.Xaml.XamlRoot xamlRoot,
+            string? title = null,
+            string? message = null,
+            string? okButtonText = null,
+            string? cancelButtonText = null)
         {
-            new DetailItem("アプリの安心と機能の向上のために「SBService」をインストールしてください。"),
-        };
+            var dialog = new ConfirmDialog
+            {
+                XamlRoot = xamlRoot,
+            };
+            dialog.TitleText = title ?? dialog.TitleText;
+            dialog.MessageText = message ?? dialog.MessageText;
+            dialog.OkButtonText = okButtonText ?? dialog.OkButtonText;
+            dialog.CancelButtonText = cancelButtonText ?? dialog.CancelButtonText;
+            return dialog;
+        }
 
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    Title = "システムサービスのSBServiceがインストールされていません。",
-                    Details = items
-                })
-            .WithPrimaryButtonText("インストール")
-            .WithCancelButtonText("終了");
-
-        var result = await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
-
-        return result;
-    }
-
-    /// <summary>
-    /// Shown when the bundled installer is newer than the installed service; OK runs the same
-    /// installer as a fresh install.
-    /// </summary>
-    public static async Task<ConfirmDialog.Result> ShowShouldUpgradeServiceDialog(XamlRoot xamlRoot)
-    {
-        var items = new[]
+        /// <summary>
+        /// The close button text is written to CancelButtonText, which is the third choice of the
+        /// dialog.
+        /// </summary>
+        private static ThreeChoiceDialog CreateThreeChoiceDialog(
+            Microsoft.UI.Xaml.XamlRoot xamlRoot,
+            string? title = null,
+            string? message = null,
+            string? primaryButtonText = null,
+            string? secondaryButtonText = null,
+            string? closeButtonText = null)
         {
-            new DetailItem("先に「SBService.exe」を直ちに更新してください。"),
-        };
+            var dialog = new ThreeChoiceDialog
+            {
+                XamlRoot = xamlRoot,
+            };
+            dialog.TitleText = title ?? dialog.TitleText;
+            dialog.MessageText = message ?? dialog.MessageText;
+            dialog.PrimaryButtonText = primaryButtonText ?? dialog.PrimaryButtonText;
+            dialog.SecondaryButtonText = secondaryButtonText ?? dialog.SecondaryButtonText;
+            dialog.CancelButtonText = closeButtonText ?? dialog.CancelButtonText;
+            return dialog;
+        }
 
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    Title = "検出した「SBService」は最新状態ではありません",
-                    Details = items
-                })
-            .WithOkButtonText("OK")
-            .WithCancelButtonText("終了");
-
-        var result = await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
-
-        return result;
-    }
-
-    /// <summary>
-    /// Shown after a declined or failed upgrade, just before the app quits; the link opens the
-    /// official download page.
-    /// </summary>
-    public static async Task ShowErrorNeedUpdateServiceDialog(XamlRoot xamlRoot)
-    {
-        var requestInfo = new DialogRequestBuilder<ErrorDialog>(
-                new DialogSpec
-                {
-                    Title = "CyraTra の初期化に失敗しました。",
-                    Body = "システムサービスのインストールに失敗しました。",
-                    Details = new[]
-                    {
-                        new DetailItem("「SBService」をインストールしてください。"),
-                        new DetailItem("CyraTra を再起動してください。"),
-                        new DetailItem("サービスのダウンロード先："),
-                        new DetailItem("下記ページにアップグレードする：", new UIElementCollection(null)
-                        {
-                            new Hyperlink
-                            {
-                                Inlines =
-                                {
-                                    new Run { Text = CALTETIXOfficialURL },
-                                },
-                                NavigateUri = new Uri(CALTETIXOfficialURL)
-                            }.ToMaterializableElement()
-                        }),
-                        new DetailItem("画面右上の検索窓に「SB_v2.msi」を入力して、「　SB_v2.msi　」のメニューをクリックしてください。"),
-                        new DetailItem("アプリのダウンロード先フォルダを開き、msiファイルを右クリック→プロパティを選択して、ファイルのバージョンが1.0.0.25より新しいことを確認してください。"),
-                    }
-                })
-            .WithOkButtonText("OK");
-
-        await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
-    }
-
-    /// <summary>
-    /// Same layout as the upgrade error minus the version check step; shown before quitting when
-    /// the service could not be installed.
-    /// </summary>
-    public static async Task ShowErrorNoInstalledService(XamlRoot xamlRoot)
-    {
-        var requestInfo = new DialogRequestBuilder<ErrorDialog>(
-                new DialogSpec
-                {
-                    Title = "CyraTra の初期化に失敗しました。",
-                    Body = "システムサービスのインストールに失敗しました。",
-                    Details = new[]
-                    {
-                        new DetailItem("エラーの詳細の「サービスのダウンロード先」ページにアクセッして、msiファイルをダウンロードし、追加されたインストールファイルを起動してください。"),
-                        new DetailItem("CyraTra を再起動してください。"),
-                        new DetailItem("サービスのダウンロード先："),
-                        new DetailItem("下記ページにアップグレードする：", new UIElementCollection(null)
-                        {
-                            new Hyperlink
-                            {
-                                Inlines =
-                                {
-                                    new Run { Text = CALTETIXOfficialURL },
-                                },
-                                NavigateUri = new Uri(CALTETIXOfficialURL)
-                            }.ToMaterializableElement()
-                        }),
-                        new DetailItem("画面右上の検索窓に「SB_v2.msi」を入力して、「　SB_v2.msi　」のメニューをクリックしてください。"),
-                    }
-                })
-            .WithOkButtonText("OK");
-
-        await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
-    }
-
-    /// <summary>
-    /// The OK text is empty, leaving Cancel ("終了") as the only labelled button; callers always quit
-    /// afterwards.
-    /// </summary>
-    public static async Task<ConfirmDialog.Result> ShowRestoreMediaRequiredDialog(XamlRoot xamlRoot)
-    {
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    Title = "リストアするには、バックアップディスクが接続されている必要があります。",
-                    Body = "バックアップディスクを接続してください。",
-                })
-            .WithOkButtonText(string.Empty)
-            .WithCancelButtonText("終了");
-
-        var result = await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
-        return result;
-    }
-
-    /// <summary>
-    /// The result is ignored; the caller quits whatever the user picks.
-    /// </summary>
-    public static async Task ShowServiceOfflineDialog(XamlRoot xamlRoot)
-    {
-        var requestInfo = new DialogRequestBuilder<InformationDialog>(
-                new DialogSpec
-                {
-                    Title = "サービスの異常が発生したため、CyraTra が起動できません。",
-                    Body = "サービスを回復させるため、または、ハードウェアの異常判定をクリアするため、弊社にご連絡ください。",
-                })
-            .WithContactButtonText("お手続き")
-            .WithOkButtonText("終了");
-
-        _ = await new DialogHost().ShowAsync<DialogResult>(xamlRoot, requestInfo);
-    }
-
-    /// <summary>
-    /// OK makes the caller fetch the volume list again, so the user must unlock the disk before
-    /// pressing it.
-    /// </summary>
-    public static async Task<ConfirmDialog.Result> ShowTheOnlyUseableInInitializeIsLockedDialog(XamlRoot xamlRoot, string driveLetter)
-    {
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    Title = $"ディスク{driveLetter}のロックが解除されていません。ロックを解除すると、バックアップを開始できます。",
-                })
-            .WithOkButtonText("ロック解除後に次へ進む")
-            .WithCancelButtonText("終了");
-
-        var result = await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
-
-        return result;
-    }
-
-    /// <summary>
-    /// OK text is null, so Cancel is the only labelled choice. An OK result would make the caller
-    /// retry and a cancel would make it quit.
-    /// </summary>
-    public static async Task<ConfirmDialog.Result> ShowRestoreLockedRetryDialog(XamlRoot xamlRoot, string driveLetter)
-    {
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    Title = "バックアップ用ディスクのロックが解除されていません。",
-                    Description = @"（１）ディスク" + driveLetter + @"をロック状態にすると、復元できます。
-（２）Windows＋Lキーを押してください、ロックが起動します。
-（３）DRANOVIO CyraTra のスロットから、使用しているバックアップ用ディスクを抜き差しを実行してください。
-※ 認識が上手く行かない場合があれば、別のUSBポートを使ってください。
-（４）ロックを解除してください。ロック解除したら、アプリの「終了」をクリックしてください。"
-                })
-            .WithOkButtonText(null)
-            .WithCancelButtonText("終了");
-
-        var result = await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
-
-        return result;
-    }
-
-    /// <summary>
-    /// Primary and Secondary carry distinct labels. The caller treats Primary as retry and Secondary
-    /// as skipping this disk; Cancel, labelled "reconnect", makes it exit.
-    /// </summary>
-    public static async Task<ThreeChoiceDialog.Result> ShowRestoreLockedThreeChoiceDialog(XamlRoot xamlRoot, string driveLetter)
-    {
-        var items = new[]
+        /// <summary>
+        /// Only builds the settings; the caller shows the drive list with them.
+        /// </summary>
+        private static DriveSelectionDialogConfig CreateDriveSelectionDialogConfig(
+            string title,
+            string selectionMessage,
+            string okButtonText,
+            string cancelButtonText)
         {
-            new DetailItem("接続されているドライブは他にもあります。"),
-            new DetailItem("「バックアップ先ディスクを再接続」を選択し、「バックアップ先ディスク」の選択画面で、" + driveLetter + "を選択すると、別のドライブが表示されるので、確認してください。"),
-        };
+            return new DriveSelectionDialogConfig
+            {
+                Title = title,
+                SelectionMessage = selectionMessage,
+                OkButtonText = okButtonText,
+                CancelButtonText = cancelButtonText,
+            };
+        }
 
-        var requestInfo = new DialogRequestBuilder<ThreeChoiceDialog>(
-                new DialogSpec
-                {
-                    Title = "バックアップ用ディスクのロックが解除されていません。",
-                    Description = @"（１）ディスク" + driveLetter + @"をロック状態にすると、復元できます。
-（２）Windows＋Lキーを押してください、ロックが起動します。
-（３）DRANOVIO CyraTra のスロットから、使用しているバックアップ用ディスクを抜き差しを実行してください。
-※ 認識が上手く行かない場合があれば、別のUSBポートを使ってください。
-（４）ロックを解除してください。ロック解除したら、アプリの「バックアップ先ディスクを再接続」をクリックしてください。
-（５）接続されているドライブは他にもあります。
-よければ、アプリの「別のバックアップ用ディスクで戻す」をクリックしてください。
-「バックアップ先ディスク」の選択画面で、" + driveLetter + @"を選択すると、別のドライブが表示されるので、確認してください。",
-                })
-            .WithSecondaryButtonText("別のバックアップ用ディスクで戻す")
-            .WithPrimaryButtonText("再確認する")
-            .WithCancelButtonText("バックアップ先ディスクを再接続");
-
-        var result = await new DialogHost().ShowAsync<ThreeChoiceDialog.Result>(xamlRoot, requestInfo);
-
-        return result;
-    }
-
-    /// <summary>
-    /// Informational only; the caller skips this disk and checks the next.
-    /// </summary>
-    public static async Task ShowRestorePermissionErrorDialog(XamlRoot xamlRoot, string driveLetter)
-    {
-        var items = new[]
+        /// <summary>
+        /// Shown when another user is already running the app, so it cannot start.
+        /// </summary>
+        internal static async Task ShowMultipleUserErrorDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot)
         {
-            new DetailItem("[" + driveLetter + @"]を利用する権利を取得されていないため、データ復元できません。"),
-        };
+            await CreateOkDialog(
+                xamlRoot,
+                title: "ユーザー確認",
+                message: "他のユーザーがLAVIEスマートバックアップを利用中のため、起動できません。").ShowDialogAsync();
+        }
 
-        var requestInfo = new DialogRequestBuilder<InformationDialog>(
-                new DialogSpec
-                {
-                    Title = $"{driveLetter}を利用する権利を取得されていない",
-                    Details = items,
-                })
-            .WithContactButtonText("お手続き")
-            .WithOkButtonText("OK");
-
-        _ = await new DialogHost().ShowAsync<DialogResult>(xamlRoot, requestInfo);
-    }
-
-    /// <summary>
-    /// Informational only; the caller skips the broken disk and goes on with the rest.
-    /// </summary>
-    public static async Task ShowRestoreBrokenDriveDialog(XamlRoot xamlRoot, string driveLetter)
-    {
-        var items = new[]
+        /// <summary>
+        /// Asks for consent before installing the background service; the caller acts on the
+        /// returned result.
+        /// </summary>
+        internal static async Task<ConfirmDialog.Result> ShowShouldInstallServiceDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot)
         {
-            new DetailItem("「File System Broken」により、保存先に指定した" + driveLetter + @"が参照できないため、データ復元できません。"),
-        };
+            return await CreateConfirmDialog(
+                xamlRoot,
+                title: "インストール確認",
+                message: "LAVIEスマートバックアップのサービス(LAVIEスマートバックアップLibrary)をインストールします。\nよろしいですか？\n\n※ LAVIEスマートバックアップを利用するには、LAVIEスマートバックアップLibraryのインストールが必要です。").ShowDialogAsync();
+        }
 
-        var requestInfo = new DialogRequestBuilder<InformationDialog>(
-                new DialogSpec
-                {
-                    Title = "保存先のドライブが参照できない",
-                    Details = items,
-                })
-            .WithContactButtonText("お手続き")
-            .WithOkButtonText("OK");
+        /// <summary>
+        /// Shown when installation was refused or skipped; the user must start the app again to
+        /// install.
+        /// </summary>
+        internal static async Task ShowErrorNoInstalledService(Microsoft.UI.Xaml.XamlRoot xamlRoot)
+        {
+            await CreateOkDialog(
+                xamlRoot,
+                title: "サービスのインストールが必要です",
+                message: "LAVIEスマートバックアップをご利用いただくためには、サービス(LAVIEスマートバックアップLibrary)のインストールが必要です。サービスをインストールするために、もう一度このアプリを起動してください。").ShowDialogAsync();
+        }
 
-        _ = await new DialogHost().ShowAsync<DialogResult>(xamlRoot, requestInfo);
-    }
+        /// <summary>
+        /// Asks for consent before upgrading the service.
+        /// </summary>
+        internal static async Task<ConfirmDialog.Result> ShowShouldUpgradeServiceDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot)
+        {
+            return await CreateConfirmDialog(
+                xamlRoot,
+                title: "サービス更新",
+                message: "LAVIEスマートバックアップのサービス(LAVIEスマートバックアップLibrary)の更新があります。\n更新してもよろしいですか？\n\n※ LAVIEスマートバックアップを引き続き利用するには、LAVIEスマートバックアップLibraryの更新が必要です。").ShowDialogAsync();
+        }
 
-    /// <summary>
-    /// Details default to an empty array when none are given.
-    /// </summary>
-    public static async Task ShowErrorUnknow(XamlRoot xamlRoot, IEnumerable<DetailItem> details = null)
-    {
-        var requestInfo = new DialogRequestBuilder<ErrorDialog>(
-                new DialogSpec
-                {
-                    Title = "CyraTra で、想定しない不具合が発生しました。",
-                    Details = details ?? Array.Empty<DetailItem>(),
-                })
-            .WithContactButtonText("お手続き")
-            .WithOkButtonText("OK");
+        /// <summary>
+        /// Shown when the service update was not carried out; the app must be started again.
+        /// </summary>
+        internal static async Task ShowErrorNeedUpdateServiceDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot)
+        {
+            await CreateOkDialog(
+                xamlRoot,
+                title: "サービスの更新が必要です",
+                message: "LAVIEスマートバックアップをご利用いただくためには、サービス(LAVIEスマートバックアップLibrary)の更新が必要です。サービスを更新するために、もう一度このアプリを起動してください。").ShowDialogAsync();
+        }
 
-        _ = await new DialogHost().ShowAsync<ErrorDialog.ResultCode>(xamlRoot, requestInfo);
-    }
+        /// <summary>
+        /// Shown after the service installation fails.
+        /// </summary>
+        internal static async Task ShowErrorFailedInstallingServiceDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot)
+        {
+            await CreateOkDialog(
+                xamlRoot,
+                title: "サービスの適用ができませんでした",
+                message: "サービス(LAVIEスマートバックアップLibrary)のインストールに失敗しました。もう一度このアプリを起動して、サービスのインストールをやり直してください。").ShowDialogAsync();
+        }
 
-    /// <summary>コンテナあり: SSD-C/2.0TB以上のデータドライブにReadOnlyのLAVIE CyraTraドライブがない場合の警告ダイアログを表示する。</summary>
-    public static async Task<ConfirmDialog.Result> ShowBackupTargetDriveNotFoundDialog(XamlRoot xamlRoot)
-    {
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    Title = "バックアップ用ディスクを認識できません。",
-                })
-            .WithOkButtonText("OK")
-            .WithCancelButtonText("終了");
+        /// <summary>
+        /// Shown when the service does not respond; advises waiting or restarting the PC.
+        /// </summary>
+        internal static async Task ShowServiceOfflineDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot)
+        {
+            await CreateOkDialog(
+                xamlRoot,
+                title: "サービスが起動していません",
+                message: "LAVIEスマートバックアップのサービス(LAVIEスマートバックアップLibrary)が起動していません。\n数分待ってから、もう一度LAVIEスマートバックアップを起動してください。\nそれでも起動しないときは、パソコンを再起動して数分待ってから、もう一度アプリを起動し直してください。").ShowDialogAsync();
+        }
 
-        return await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
-    }
+        /// <summary>
+        /// Shown when no backup file is found for restoring.
+        /// </summary>
+        internal static async Task ShowRestoreMediaRequiredDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot)
+        {
+            await CreateOkDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: "バックアップファイルが見つかりません。\nバックアップファイルを保存している外付けメディアなどを接続してからご利用ください。",
+                okButtonText: "OK").ShowDialogAsync();
+        }
 
-    /// <summary>コンテナあり: ドライブがロック状態の場合の警告ダイアログを表示する。</summary>
-    public static async Task<ConfirmDialog.Result> ShowBackupVolumnIsLocked(XamlRoot xamlRoot, string driveLetter)
-    {
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    Title = $"バックアップ用ディスクのロックが解除されていません。",
-                })
-            .WithOkButtonText("OK")
-            .WithCancelButtonText("終了");
+        /// <summary>
+        /// The backup exists on the named drive but could not be read.
+        /// </summary>
+        internal static async Task ShowRestorePermissionErrorDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot, string volumnName)
+        {
+            await CreateOkDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: volumnName + "にバックアップファイルが存在しますが、アクセスできませんでした。",
+                okButtonText: "OK").ShowDialogAsync();
+        }
 
-        return await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
-    }
+        /// <summary>
+        /// The named drive is damaged and cannot be restored from.
+        /// </summary>
+        internal static async Task ShowRestoreBrokenDriveDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot, string volumnName)
+        {
+            await CreateOkDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: volumnName + "で異常を検出しました。\nこのドライブからは復元できません。",
+                okButtonText: "OK").ShowDialogAsync();
+        }
 
-    /// <summary>コンテナあり: ディスク2が認証情報のコンテナファイルに対応していない場合の警告ダイアログを表示する。</summary>
-    public static async Task<ConfirmDialog.Result> ShowBackupVolumnIsReadonly(XamlRoot xamlRoot, string driveLetter)
-    {
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    Title = $"バックアップ用ディスクが別のPCで利用されています。",
-                })
-            .WithOkButtonText("OK")
-            .WithCancelButtonText("終了");
+        /// <summary>
+        /// OK means retry after unlocking; cancel means quit the app.
+        /// </summary>
+        internal static async Task<ConfirmDialog.Result> ShowRestoreLockedRetryDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot, string volumnName)
+        {
+            return await CreateConfirmDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: volumnName + "は暗号ロックされています。\nこのドライブ内のバックアップファイルを復元したい場合は、ロック解除してから「再試行」を押してください。",
+                okButtonText: "再試行",
+                cancelButtonText: "アプリを終了する").ShowDialogAsync();
+        }
 
-        var result = await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
+        /// <summary>
+        /// Same as the retry dialog but with a second choice to look for another drive.
+        /// </summary>
+        internal static async Task<ThreeChoiceDialog.Result> ShowRestoreLockedThreeChoiceDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot, string volumnName)
+        {
+            return await CreateThreeChoiceDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: volumnName + "は暗号ロックされています。\nこのドライブ内のバックアップファイルを復元したい場合は、ロック解除してから「再試行」を押してください。\n別のドライブを選択する場合は「ドライブを探す」を押してください。",
+                primaryButtonText: "再試行",
+                secondaryButtonText: "ドライブを探す",
+                closeButtonText: "アプリを終了する").ShowDialogAsync();
+        }
 
-        return result;
-    }
+        /// <summary>
+        /// Only the OK label is overridden; the cancel label stays the dialog default.
+        /// </summary>
+        internal static async Task<ConfirmDialog.Result> ShowRestoreSingleBackupConfirmDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot, string volumnName)
+        {
+            return await CreateConfirmDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: volumnName + "のバックアップファイルから復元します。\nよろしいですか？",
+                okButtonText: "OK").ShowDialogAsync();
+        }
 
-    /// <summary>コンテナあり: バックアップ用ディスク（2.0TB以上のデータドライブ）が壊れている場合の警告ダイアログを表示する。</summary>
-    public static async Task<ConfirmDialog.Result> ShowBackupVolumnIsBroken(XamlRoot xamlRoot, string driveLetter)
-    {
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    Title = $"バックアップ用ディスクの保存先のドライブが参照できませんでした。",
-                })
-            .WithOkButtonText("OK")
-            .WithCancelButtonText("終了");
+        /// <summary>
+        /// Asks the user to connect a different drive holding backup files.
+        /// </summary>
+        internal static async Task ShowGetAnotherSSDAndStartBackupDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot)
+        {
+            await CreateOkDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: "バックアップファイルを保存している別の外付けメディアなどを接続してからご利用ください。",
+                okButtonText: "OK").ShowDialogAsync();
+        }
 
-        var result = await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
+        /// <summary>
+        /// For picking one of several drives that hold backups.
+        /// </summary>
+        internal static DriveSelectionDialogConfig CreateMultipleDriveSelectDialogConfig1()
+        {
+            return CreateDriveSelectionDialogConfig(
+                title: "複数ドライブからの選択",
+                selectionMessage: "バックアップファイルが複数見つかりました。\nドライブを選択してください。",
+                okButtonText: "OK",
+                cancelButtonText: "キャンセル");
+        }
 
-        return result;
-    }
+        /// <summary>
+        /// OK restores from the chosen drive; cancel goes on to backup settings instead.
+        /// </summary>
+        internal static DriveSelectionDialogConfig CreateMultipleDriveSelectDialogConfig2()
+        {
+            return CreateDriveSelectionDialogConfig(
+                title: "複数ドライブからの選択",
+                selectionMessage: "複数のドライブにバックアップファイルが存在します。\n復元を実行する場合は、復元対象を選択して「復元する」を押してください。\nバックアップの設定に進む場合は、「設定に進む」を押してください。",
+                okButtonText: "復元する",
+                cancelButtonText: "設定に進む");
+        }
 
-    /// <summary>コンテナあり: バックアップ用ディスクの保存先のドライブへのアクセス権がない場合の警告ダイアログを表示する。</summary>
-    public static async Task<ConfirmDialog.Result> ShowBackupVolumnPermissionError(XamlRoot xamlRoot, string driveLetter)
-    {
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    Title = $"バックアップ用ディスクを利用する権利を取得されていない",
-                })
-            .WithOkButtonText("OK")
-            .WithCancelButtonText("終了");
+        /// <summary>
+        /// For choosing where to save backups when several drives are usable.
+        /// </summary>
+        internal static DriveSelectionDialogConfig CreateMultipleDriveSelectDialogConfig3()
+        {
+            return CreateDriveSelectionDialogConfig(
+                title: "複数ドライブからの選択",
+                selectionMessage: "ドライブが複数見つかりました。\nバックアップを保存するドライブを選択してください。\n設定は後から変更できます。",
+                okButtonText: "OK",
+                cancelButtonText: "キャンセル");
+        }
 
-        var result = await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
+        /// <summary>
+        /// Only built, not shown, so the auth loop can await it; the message depends on which
+        /// credential was entered.
+        /// </summary>
+        internal static ConfirmDialog CreateAuthRetryDialog(
+            Microsoft.UI.Xaml.XamlRoot xamlRoot,
+            bool hasPasswordInput,
+            string cancelButtonText)
+        {
+            return CreateConfirmDialog(
+                xamlRoot,
+                title: "パスワード確認",
+                message: hasPasswordInput ? "パスワードが一致しません。" : "セキュリティー質問が一致しません。",
+                okButtonText: "再試行",
+                cancelButtonText: cancelButtonText);
+        }
 
-        return result;
-    }
+        internal static async Task ShowNoBackupDriveDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot)
+        {
+            await CreateOkDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: "バックアップを保存できるドライブがありません。\n外付けメディアなどの保存先を接続してからもう一度アプリを起動し直してください。").ShowDialogAsync();
+        }
 
-    /// <summary>
-    /// Shown when a terms version lookup throws HttpRequestException; the app quits whatever the
-    /// answer.
-    /// </summary>
-    public static async Task<ConfirmDialog.Result> ShowNoInternetConnectionDialog(XamlRoot xamlRoot)
-    {
-        var requestInfo = new DialogRequestBuilder<ConfirmDialog>(
-                new DialogSpec
-                {
-                    ContentBuilder = () => new Run { Text = "インターネット接続がありません。接続を確認して「はい」にお願いします。" },
-                })
-            .WithPrimaryButtonText("はい");
+        /// <summary>
+        /// The history button lets the user read the error before quitting.
+        /// </summary>
+        internal static async Task<ConfirmDialog.Result> ShowNotInitialAndNoBackupDriveDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot)
+        {
+            return await CreateConfirmDialog(
+                  xamlRoot,
+                  title: "ドライブ確認",
+                  message: "バックアップを保存できるドライブがありません。\n外付けメディアなどの保存先を接続してからもう一度アプリを起動し直してください。\n「履歴」を押してエラー内容を確認できます。",
+                  okButtonText: "履歴",
+                  cancelButtonText: "アプリを終了する").ShowDialogAsync();
+        }
 
-        var result = await new DialogHost().ShowAsync<ConfirmDialog.Result>(xamlRoot, requestInfo);
+        /// <summary>
+        /// Suggests saving settings again from the home screen, which may fix access rights.
+        /// </summary>
+        internal static async Task<ConfirmDialog.Result> ShowBackupTargetDriveNotFoundDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot)
+        {
+            return await CreateConfirmDialog(
+                  xamlRoot,
+                  title: "ドライブ確認",
+                  message: "バックアップの保存先に指定していたドライブが見つかりません。\n「履歴」を押してエラー内容を確認できます。\nホーム画面から「バックアップの設定」を選び、そのまま「設定を保存する」を選ぶと、再度バックアップが実行され、アクセス権限の問題を解決できる場合があります。",
+                  okButtonText: "履歴",
+                  cancelButtonText: "アプリを終了する").ShowDialogAsync();
+        }
 
-        return result;
+        /// <summary>
+        /// These drive error dialogs pair a history button with quitting the app.
+        /// </summary>
+        internal static async Task<ConfirmDialog.Result> ShowBackupVolumnIsLocked(Microsoft.UI.Xaml.XamlRoot xamlRoot, string volumnName)
+        {
+            return await CreateConfirmDialog(
+                  xamlRoot,
+                  title: "ドライブ確認",
+                  message: volumnName + "は暗号ロックされています。\nLAVIEスマートバックアップで利用したい場合はロック解除してください。\n「履歴」を押してエラー内容を確認できます。",
+                  okButtonText: "履歴",
+                  cancelButtonText: "アプリを終了する").ShowDialogAsync();
+        }
+
+        internal static async Task<ConfirmDialog.Result> ShowBackupVolumnIsReadonly(Microsoft.UI.Xaml.XamlRoot xamlRoot, string volumnName)
+        {
+            return await CreateConfirmDialog(
+                  xamlRoot,
+                  title: "ドライブ確認",
+                  message: volumnName + "が読み取り専用になっています。\nこのドライブをLAVIEスマートバックアップで利用したい場合はライトプロテクトを外してください。\n「履歴」を押してエラー内容を確認できます。",
+                  okButtonText: "履歴",
+                  cancelButtonText: "アプリを終了する").ShowDialogAsync();
+        }
+
+        internal static async Task<ConfirmDialog.Result> ShowBackupVolumnIsBroken(Microsoft.UI.Xaml.XamlRoot xamlRoot, string volumnName)
+        {
+            return await CreateConfirmDialog(
+                  xamlRoot,
+                  title: "ドライブ確認",
+                  message: volumnName + "で異常を検出しました。\nこのドライブはバックアップファイルの保存先に選択できません。\n「履歴」を押してエラー内容を確認できます。",
+                  okButtonText: "履歴",
+                  cancelButtonText: "アプリを終了する").ShowDialogAsync();
+        }
+
+        internal static async Task<ConfirmDialog.Result> ShowBackupVolumnPermissionError(Microsoft.UI.Xaml.XamlRoot xamlRoot, string volumnName)
+        {
+            return await D000DialogHelper.CreateConfirmDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: volumnName + "にバックアップファイルが存在しますが、アクセスできませんでした。\n「履歴」を押してエラー内容を確認できます。\nホーム画面から「バックアップの設定」を選び、そのまま「設定を保存する」を選ぶと、再度バックアップが実行され、アクセス権限の問題を解決できる場合があります。",
+                okButtonText: "履歴",
+                cancelButtonText: "アプリを終了する").ShowDialogAsync();
+        }
+
+        /// <summary>
+        /// OK restores from the drive; cancel proceeds to setup.
+        /// </summary>
+        internal static async Task<ConfirmDialog.Result> ShowRestoreOrSetupDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot, string DriveNameWithBackup)
+        {
+            var message = "対象ドライブ (" + DriveNameWithBackup + ") にはバックアップファイルが存在します。\n復元を実行する場合は、「復元する」を押してください。\nバックアップの設定に進む場合は、「設定に進む」を押してください。";
+
+            return await CreateConfirmDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: message,
+                okButtonText: "復元する",
+                cancelButtonText: "設定に進む").ShowDialogAsync();
+
+        }
+        /// <summary>
+        /// Three-button form of the restore-or-setup choice, adding quit.
+        /// </summary>
+        internal static async Task<ThreeChoiceDialog.Result> ShowRestoreOrSetupDialog_3buttons(Microsoft.UI.Xaml.XamlRoot xamlRoot, string DriveNameWithBackup)
+        {
+            var message = "対象ドライブ (" + DriveNameWithBackup + ") にはバックアップファイルが存在します。\n復元を実行する場合は、「復元する」を押してください。\nバックアップの設定に進む場合は、「設定に進む」を押してください。";
+
+            return await CreateThreeChoiceDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: message,
+                primaryButtonText: "復元する",
+                secondaryButtonText: "設定に進む",
+                closeButtonText: "アプリを終了する").ShowDialogAsync();
+        }
+
+        /// <summary>
+        /// Warns that existing backups on the drive are deleted when the first backup starts after
+        /// setup.
+        /// </summary>
+        internal static async Task<ConfirmDialog.Result> ShowOverwriteBackupWarningDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot, string DriveNameWithBackup)
+        {
+            var message = "このドライブ (" + DriveNameWithBackup + ") に新しくバックアップをする場合は既存のバックアップファイルは削除されます。\nよろしいですか？\n\n(既存のバックアップは、初期設定を完了してバックアップを開始するときに削除されます。また、既存のバックアップファイルがないドライブがあるなら、設定でそこをバックアップ先に指定することもできます)";
+
+            return await CreateConfirmDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: message,
+                okButtonText: "OK",
+                cancelButtonText: "戻る").ShowDialogAsync();
+        }
+
+        /// <summary>
+        /// Internet is needed to view the license terms.
+        /// </summary>
+        internal static async Task ShowNoInternetConnectionDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot)
+        {
+            await CreateOkDialog(
+                xamlRoot,
+                title: "インターネットエラー",
+                message: "ユーザー利用許諾の内容を確認するには、インターネットに接続してください。").ShowDialogAsync();
+        }
+
+        /// <summary>
+        /// Same warning for several drives at once.
+        /// </summary>
+        internal static async Task<ConfirmDialog.Result> ShowBackupOverrideDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot, string DriveNameWithBackup)
+        {
+            var message = "このドライブ (" + DriveNameWithBackup + ") のいずれかに新しくバックアップをする場合は既存のバックアップファイルは削除されます。\nよろしいですか？\n\n(既存のバックアップは、初期設定を完了してバックアップを開始するときに削除されます)";
+
+            return await CreateConfirmDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: message,
+                okButtonText: "OK",
+                cancelButtonText: "戻る").ShowDialogAsync();
+        }
+
+        /// <summary>
+        /// The only usable drive during setup is locked; retry after unlocking or quit.
+        /// </summary>
+        internal static async Task<ConfirmDialog.Result> ShowTheOnlyUseableInInitializeIsLockedDialog(Microsoft.UI.Xaml.XamlRoot xamlRoot, string VolumnName)
+        {
+            var message = VolumnName + "は暗号ロックされています。\nこのドライブをLAVIEスマートバックアップで利用したい場合は、\nロック解除してから再試行を押してください。";
+
+            return await CreateConfirmDialog(
+                xamlRoot,
+                title: "ドライブ確認",
+                message: message,
+                okButtonText: "再試行",
+                cancelButtonText: "アプリを終了する").ShowDialogAsync();
+        }
     }
 }
