@@ -276,7 +276,7 @@ namespace CyraTra.Restore.Services
                                             // its files still get paths built from empty strings.
                                             continue;
                                         }
-                                        else if (!specialFolderPaths.TryGetValue((long)item.Value.DirectoryType.Value, out var specialFolderPath))
+                                        else if (!specialFolderPaths.TryGetValue(item.Value.DirectoryType.Value, out var specialFolderPath))
                                         {
                                             // A DirectoryType that is not one of the six keys
                                             // added by GetSpecialFolderPaths is left without
@@ -313,9 +313,6 @@ namespace CyraTra.Restore.Services
                                 logger.Debug($"before manager.GetFileFromFileIdList();  fileIdList.Count={fileIdList.Count}");
                                 restoreFileRowDataList = manager.GetFileFromFileIdList(fileIdList);
                                 logger.Debug($"after  manager.GetFileFromFileIdList();  restoreFileList.Count={restoreFileRowDataList.Count}");
-
-                                var tmp = new Dictionary<long, CyraTra.Common.DB.Backup.File>(restoreFileRowDataList);
-                                logger.Debug($"tmp.Count={tmp.Count}");
                             }
 
                             // A file is restored only if its directory was resolved and named
