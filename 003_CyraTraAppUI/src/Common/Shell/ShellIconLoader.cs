@@ -270,8 +270,6 @@ public static class ShellIconLoader
         try
         {
             var cacheKey = GetCacheKey(path, isFolder, options, useSmallIcon);
-            if (!isFolder && CanHaveThumbnail(path))
-                cacheKey = path.ToLowerInvariant() + "||" + (useSmallIcon ? "S" : "L");
 
             // UI キャッシュに存在すれば即座に返す
             if (_uiImageCache.TryGetValue(cacheKey, out var cachedImage))
@@ -457,8 +455,9 @@ public static class ShellIconLoader
         var extension = Path.GetExtension(path).ToLowerInvariant();
 
         // 特定のファイル (.exe, .lnk等) の個別アイコンを取得する場合は拡張子のみで区別できないためフルパスを指定する
-        if ((options & ShellIconLoadOptions.UseRealPath) != 0 &&
-            (extension == ".exe" || extension == ".lnk"))
+        // Thumbnail files are keyed by their own path in the same way.
+        if (((options & ShellIconLoadOptions.UseRealPath) != 0 &&
+            (extension == ".exe" || extension == ".lnk")) || CanHaveThumbnail(path))
         {
             // The path is lowercased, so paths differing only in case share an entry, at one entry
             // per file.
