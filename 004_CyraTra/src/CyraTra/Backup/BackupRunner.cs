@@ -32,7 +32,7 @@ namespace CyraTra.Backup
         private Task _pass = Task.CompletedTask;
 
         public Status Status { get; private set; } = Status.Idle;
-        public bool IsRunning => !_pass.IsCompleted;
+        public bool IsRunning => Status is Status.Backuping or Status.BackupStopping;
         public Task Completion => _pass;
 
         /// <summary>状態が変わった</summary>
@@ -74,28 +74,30 @@ namespace CyraTra.Backup
         {
             string message;
             long type = History.TypeEnum.Info;
+            // The end status is announced last, so a caller that sees it finds the pass over
+            // (IsRunning false) and its history written.
+            Status end = Status.Idle;
             try
             {
                 string? target = App2ServiceImpl.GetConfig().TargetVolumn;
                 if (string.IsNullOrEmpty(target)) throw new DirectoryNotFoundException("バックアップ先が設定されていません。");
                 RunPass(target, ct);
                 message = "バックアップが完了しました。";
-                SetStatus(Status.Idle);
             }
             catch (OperationCanceledException)
             {
                 message = "バックアップを中止しました。";
-                SetStatus(Status.Idle);
             }
             catch (Exception e)
             {
                 logger.Error("backup", e);
                 message = "バックアップに失敗しました。" + e.Message;
                 type = History.TypeEnum.Error;
-                SetStatus(Status.BackupError);
+                end = Status.BackupError;
             }
             App2ServiceImpl.AddHistory(type, message);
             Notified?.Invoke(false, message);
+            SetStatus(end);
         }
 
         private static void RunPass(string volume, CancellationToken ct)
