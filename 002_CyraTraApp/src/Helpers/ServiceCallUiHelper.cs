@@ -31,7 +31,7 @@ internal sealed class ServiceCallResult<T>
 
 /// <summary>
 /// 直接クライアント生成と gRPC 呼び出しを行う際の共通ヘルパー。
-/// RpcException / IOException / TimeoutException時に App.Exit() とダイアログ表示を行う。
+/// RpcException / IOException / TimeoutException時に App.Exit() とダイアログ表示を行う (キャンセルを除く)。
 /// ContentDialog の重複表示は抑止する。
 /// </summary>
 internal static class ServiceCallUiHelper
@@ -70,7 +70,7 @@ internal static class ServiceCallUiHelper
             // is called once the notice has closed.
             _ = ShowDialogThenExitAsync(exception, xamlRoot, option);
             // Non-transport exceptions are not caught and propagate to the caller. Transport
-            // failures always end the app after the notice.
+            // failures end the app after the notice, except a cancellation.
             return new ServiceCallResult<T>
             {
                 IsSuccess = false,
@@ -99,7 +99,10 @@ internal static class ServiceCallUiHelper
         catch (Exception exception) when (IsTransportException(exception))
         {
             await ShowDialogAsync(exception, xamlRoot, option);
-            App.Current.Exit();
+            if (!ShouldSuppressDialog(exception))
+            {
+                App.Current.Exit();
+            }
             return new ServiceCallResult<T>
             {
                 IsSuccess = false,
@@ -124,7 +127,10 @@ internal static class ServiceCallUiHelper
         catch (Exception exception) when (IsTransportException(exception))
         {
             await ShowDialogAsync(exception, xamlRoot, option);
-            App.Current.Exit();
+            if (!ShouldSuppressDialog(exception))
+            {
+                App.Current.Exit();
+            }
             return false;
         }
     }
@@ -174,7 +180,10 @@ internal static class ServiceCallUiHelper
         catch (Exception exception) when (IsTransportException(exception))
         {
             await ShowDialogAsync(exception, xamlRoot, option);
-            App.Current.Exit();
+            if (!ShouldSuppressDialog(exception))
+            {
+                App.Current.Exit();
+            }
             return new ServiceCallResult<AsyncDuplexStreamingCall<TRequest, TResponse>>
             {
                 IsSuccess = false,
@@ -218,11 +227,14 @@ internal static class ServiceCallUiHelper
         }
         finally
         {
-            await RunOnUiThreadAsync(() =>
+            if (!ShouldSuppressDialog(exception))
             {
-                App.Current.Exit();
-                return Task.CompletedTask;
-            });
+                await RunOnUiThreadAsync(() =>
+                {
+                    App.Current.Exit();
+                    return Task.CompletedTask;
+                });
+            }
         }
     }
 
@@ -235,7 +247,8 @@ internal static class ServiceCallUiHelper
 
     private static bool ShouldSuppressDialog(Exception exception)
     {
-        // Cancellation is treated as intentional, so it is logged but shows no dialog.
+        // Cancellation is treated as intentional, so it is logged but shows no dialog and does not
+        // end the app.
         if (exception is OperationCanceledException)
         {
             return true;

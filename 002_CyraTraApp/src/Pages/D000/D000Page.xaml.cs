@@ -406,12 +406,15 @@ public sealed partial class D000Page : Page
                     return (InitializeCheckResult.Exit, null);
                 }
 
-                // A null retry response gives a null volume list to the context builder; what it
-                // builds from that is up to D000VolumeHelper.
-                var newResp = this.GetAS000001Response(AS000001Request.Types.CallerType.InitialSetup);
-                var newAvailableTargetVolumn = newResp?.AvailableTargetVolumn;
+                // A failed retry ends the flow. Otherwise the fresh response replaces the start's,
+                // so the authentication below reads the disks' current state.
+                resp = this.GetAS000001Response(AS000001Request.Types.CallerType.InitialSetup);
+                if (resp == null)
+                {
+                    return (InitializeCheckResult.Exit, null);
+                }
 
-                context = D000VolumeHelper.BuildAvailableVolumnContext(newAvailableTargetVolumn);
+                context = D000VolumeHelper.BuildAvailableVolumnContext(resp.AvailableTargetVolumn);
 
                 continue;
             }
